@@ -15,6 +15,11 @@ namespace SecretDataManager
         /// should check slot 0 before using slot 1.
         /// </summary>
         public string[] result;
+
+        public enum selectMode
+        {
+            select_folder = 1
+        }
         
 
         /// <summary>
