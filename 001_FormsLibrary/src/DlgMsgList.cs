@@ -1,24 +1,188 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace FormsLibrary
 {
     /// <summary>
-    /// A message with a list of files or folders (gVars.dlgMsgList).
+    /// A message with a list of files or folders (gVars.dlgMsgList). The caller fills the list,
+    /// then ShowMsgList shows it; an empty list shows nothing. Showing empties the list.
     /// </summary>
     public class DlgMsgList : Form
     {
         private GlobalVars gVars;
 
+        private PictureBox pictureBox_icon;
+        private Label label_subTitle;
+        private Label label_message1;
+        private ListView listView_items;
+        private ColumnHeader columnHeader_name;
+        private ColumnHeader columnHeader_kind;
+        private Label label_message2;
+        private Button button_ok;
+        private Button button_cancel;
+
         public DlgMsgList(GlobalVars _gVars)
         {
             this.gVars = _gVars;
+            this.InitializeComponent();
         }
 
-        public void CleanListItems() { throw new NotImplementedException(); }
-        public void AddItemToList(string item) { throw new NotImplementedException(); }
-        public void AddItemToList(string item, string kind) { throw new NotImplementedException(); }
-        public string[] ShowMsgList(string title, string subTitle, string message1, string message2, string icon) { throw new NotImplementedException(); }
-        public int GetListItemLength() { throw new NotImplementedException(); }
+        private void InitializeComponent()
+        {
+            this.pictureBox_icon = new System.Windows.Forms.PictureBox();
+            this.label_subTitle = new System.Windows.Forms.Label();
+            this.label_message1 = new System.Windows.Forms.Label();
+            this.listView_items = new System.Windows.Forms.ListView();
+            this.columnHeader_name = new System.Windows.Forms.ColumnHeader();
+            this.columnHeader_kind = new System.Windows.Forms.ColumnHeader();
+            this.label_message2 = new System.Windows.Forms.Label();
+            this.button_ok = new System.Windows.Forms.Button();
+            this.button_cancel = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            // 
+            // pictureBox_icon
+            // 
+            this.pictureBox_icon.Location = new System.Drawing.Point(12, 12);
+            this.pictureBox_icon.Name = "pictureBox_icon";
+            this.pictureBox_icon.Size = new System.Drawing.Size(32, 32);
+            // 
+            // label_subTitle
+            // 
+            this.label_subTitle.Font = new System.Drawing.Font(System.Drawing.SystemFonts.DefaultFont, System.Drawing.FontStyle.Bold);
+            this.label_subTitle.Location = new System.Drawing.Point(56, 12);
+            this.label_subTitle.Name = "label_subTitle";
+            // 
+            // label_message1
+            // 
+            this.label_message1.Location = new System.Drawing.Point(56, 36);
+            this.label_message1.Name = "label_message1";
+            // 
+            // listView_items
+            // 
+            this.listView_items.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] { this.columnHeader_name, this.columnHeader_kind });
+            this.listView_items.FullRowSelect = true;
+            this.listView_items.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.None;
+            this.listView_items.Location = new System.Drawing.Point(56, 60);
+            this.listView_items.MultiSelect = false;
+            this.listView_items.Name = "listView_items";
+            this.listView_items.Size = new System.Drawing.Size(440, 130);
+            this.listView_items.View = System.Windows.Forms.View.Details;
+            // 
+            // columnHeader_name
+            // 
+            this.columnHeader_name.Width = 350;
+            // 
+            // columnHeader_kind
+            // 
+            this.columnHeader_kind.Width = 70;
+            // 
+            // label_message2
+            // 
+            this.label_message2.Location = new System.Drawing.Point(56, 200);
+            this.label_message2.Name = "label_message2";
+            // 
+            // button_ok
+            // 
+            this.button_ok.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.button_ok.Name = "button_ok";
+            this.button_ok.Size = new System.Drawing.Size(90, 26);
+            this.button_ok.UseVisualStyleBackColor = true;
+            // 
+            // button_cancel
+            // 
+            this.button_cancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.button_cancel.Name = "button_cancel";
+            this.button_cancel.Size = new System.Drawing.Size(90, 26);
+            this.button_cancel.UseVisualStyleBackColor = true;
+            // 
+            // DlgMsgList
+            // 
+            this.AcceptButton = this.button_ok;
+            this.CancelButton = this.button_cancel;
+            this.Controls.Add(this.pictureBox_icon);
+            this.Controls.Add(this.label_subTitle);
+            this.Controls.Add(this.label_message1);
+            this.Controls.Add(this.listView_items);
+            this.Controls.Add(this.label_message2);
+            this.Controls.Add(this.button_ok);
+            this.Controls.Add(this.button_cancel);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.Name = "DlgMsgList";
+            this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.ResumeLayout(false);
+        }
+
+        public void CleanListItems()
+        {
+            this.listView_items.Items.Clear();
+        }
+
+        public void AddItemToList(string item)
+        {
+            this.AddItemToList(item, "file");
+        }
+
+        /// <summary>
+        /// kind is "file" or "folder".
+        /// </summary>
+        public void AddItemToList(string item, string kind)
+        {
+            this.listView_items.Items.Add(new ListViewItem(new string[] { item, this.gVars.culture.GetCultureText(kind) }));
+        }
+
+        /// <summary>
+        /// Shows the list with a sub-title, message1 above it and message2 (or null) below it.
+        /// icon "ask" offers OK and Cancel, any other only OK. Returns [0] "ok" or "cancel"; with
+        /// an empty list nothing is shown and [0] is "".
+        /// </summary>
+        public string[] ShowMsgList(string title, string subTitle, string message1, string message2, string icon)
+        {
+            if (this.listView_items.Items.Count == 0)
+            {
+                return new string[] { "", "" };
+            }
+            this.Text = title;
+            this.label_subTitle.Text = subTitle;
+            this.label_message1.Text = message1;
+            this.label_message2.Text = message2;
+            bool showMessage2 = !String.IsNullOrEmpty(message2);
+            this.label_message2.Visible = showMessage2;
+            this.button_ok.Text = this.gVars.culture.GetCultureText("ok");
+            this.button_cancel.Text = this.gVars.culture.GetCultureText("cancel");
+            bool showCancel = "ask".Equals(icon);
+            this.button_cancel.Visible = showCancel;
+            this.pictureBox_icon.Image = DlgMsg.GetIconImage(icon);
+
+            Size textSize = new Size(this.listView_items.Width, 0);
+            this.label_subTitle.Size = DlgMsg.GetTextSize(this.label_subTitle, textSize.Width);
+            this.label_message1.Top = this.label_subTitle.Bottom + 8;
+            this.label_message1.Size = DlgMsg.GetTextSize(this.label_message1, textSize.Width);
+            this.listView_items.Top = this.label_message1.Bottom + 8;
+            int bottom = this.listView_items.Bottom;
+            if (showMessage2)
+            {
+                this.label_message2.Top = bottom + 8;
+                this.label_message2.Size = DlgMsg.GetTextSize(this.label_message2, textSize.Width);
+                bottom = this.label_message2.Bottom;
+            }
+            this.ClientSize = new Size(56 + textSize.Width + 12, bottom + 16 + this.button_ok.Height + 12);
+            this.button_cancel.Location = new Point(this.ClientSize.Width - this.button_cancel.Width - 12, bottom + 16);
+            this.button_ok.Location = new Point((showCancel ? this.button_cancel.Left - 8 : this.ClientSize.Width - 12) - this.button_ok.Width, bottom + 16);
+
+            // This dialog is shown again and again; Mono keeps the last DialogResult otherwise.
+            this.DialogResult = DialogResult.None;
+            DialogResult result = this.ShowDialog();
+            this.CleanListItems();
+            return new string[] { result == DialogResult.OK ? "ok" : "cancel", "" };
+        }
+
+        public int GetListItemLength()
+        {
+            return this.listView_items.Items.Count;
+        }
     }
 }

@@ -670,7 +670,7 @@ namespace FormsLibrary
             path = path.ToLower();
             foreach (String hPath in hiddenPath)
             {
-                if (path.IndexOf(hPath) > -1)
+                if (hPath.Length > 0 && path.IndexOf(hPath) > -1)
                 {
                     return true;
                 }
@@ -696,6 +696,19 @@ namespace FormsLibrary
             }
             catch
             {
+                // Mono on Linux does not hand a document to its default program (it needs the
+                // execute bit), so xdg-open is asked to. The process returned would be xdg-open's,
+                // not the program's, so none is returned and the window alone is followed.
+                if (Environment.OSVersion.Platform == PlatformID.Unix && File.Exists(_fileName))
+                {
+                    try
+                    {
+                        Process.Start("xdg-open", "\"" + Path.GetFullPath(_fileName) + "\"").Dispose();
+                    }
+                    catch
+                    {
+                    }
+                }
                 return null;
             }
         }

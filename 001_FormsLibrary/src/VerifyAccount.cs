@@ -2,6 +2,11 @@ using System;
 
 namespace FormsLibrary
 {
+    /// <summary>
+    /// Whether the current user's account is active: its trial runs 31 days from create_date
+    /// while it has no subscription, its subscription 366 days from subscription_date. The days
+    /// are counted as LoginSafe counts them, with CommonTools.BackDays.
+    /// </summary>
     public class VerifyAccount
     {
         private GlobalVars gVars;
@@ -11,6 +16,28 @@ namespace FormsLibrary
             this.gVars = _gVars;
         }
 
-        public bool IsActiveAccount() { throw new NotImplementedException(); }
+        public bool IsActiveAccount()
+        {
+            if (!this.gVars.userManager.hasCurrentUser())
+            {
+                return false;
+            }
+
+            int backDay;
+            int allowedDays;
+            if (String.IsNullOrEmpty(this.gVars.userManager.GetCurrentValue("subscription_email")))
+            {
+                backDay = CommonTools.BackDays(this.gVars.userManager.GetCurrentValue("create_date"));
+                allowedDays = 31;
+            }
+            else
+            {
+                backDay = CommonTools.BackDays(this.gVars.userManager.GetCurrentValue("subscription_date"));
+                allowedDays = 366;
+            }
+
+            // A date after today has not started its term.
+            return backDay >= 0 && backDay <= allowedDays;
+        }
     }
 }

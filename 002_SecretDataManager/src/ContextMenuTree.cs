@@ -504,7 +504,7 @@ namespace SecretDataManager
         public void ShowProperties()
         {
             // Modes 4, 5, 6 and 9 are compared as raw numbers; they open read-only properties.
-            if (appType == 4 && treeView.SelectedNode.ImageKey.Contains("_eltanex"))
+            if (appType == 4 && treeView.SelectedNode.ImageKey.Contains("blue_plsdm"))
             {
                 string filePath = caller.globalVars.iou.GetFileInfo(treeView.SelectedNode.FullPath).FullName;
                 DlgProperties dlgProperties = new DlgProperties(caller, filePath, ApplicationFlag.ONLYDISPLAY);
@@ -516,7 +516,7 @@ namespace SecretDataManager
 
                 // Nodes named with this prefix stand for files, so the file path is resolved
                 // instead of a directory.
-                if (treeView.SelectedNode.Name.StartsWith("eltanex_file_flag_"))
+                if (treeView.SelectedNode.Name.StartsWith("plsdm_file_flag_"))
                 {
                     folderPath = caller.globalVars.iou.GetFileInfo(treeView.SelectedNode.FullPath).FullName;
                 }

@@ -1,0 +1,95 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using FormsLibrary;
+using Microsoft.Win32;
+using Xunit;
+
+namespace SecretDataManager.Tests
+{
+    /// <summary>Tests that touch the user store (registry, users.sdm, isolated storage) run one at a time.</summary>
+    [CollectionDefinition("Store")]
+    public class StoreCollection
+    {
+    }
+
+    public static class TestStore
+    {
+        /// <summary>Removes the user store and the program's local data, as before a first start.</summary>
+        public static void Clear()
+        {
+            DeleteRegistryStore();
+            if (Directory.Exists(Safeway.LocalDataDir))
+            {
+                Directory.Delete(Safeway.LocalDataDir, true);
+            }
+            new IOUtility(null).SaveManagerIsolateStorage(Safeway.UserManagerFileIsolated, "");
+        }
+
+        /// <summary>Removes the store's registry value (Mono's registry keeps a deleted key's values).</summary>
+        public static void DeleteRegistryStore()
+        {
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(IOUtility.RegistryPath, true))
+            {
+                if (key != null)
+                {
+                    key.DeleteValue(IOUtility.RegistryValue, false);
+                }
+            }
+        }
+
+        /// <summary>The program's GlobalVars on an empty store, with one user added (current, not logged in).</summary>
+        public static GlobalVars WithUser(string name, string password)
+        {
+            Clear();
+            GlobalVars gVars = new GlobalVars();
+            gVars.userManager.AddNewUser(name, password, "en", "1", true, true);
+            return gVars;
+        }
+
+        /// <summary>A folder of its own under the temporary folder, for a test's files.</summary>
+        public static string NewFolder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "sdm-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>
+        /// Runs action; each modal dialog it opens gets answer(form) called and is then closed with
+        /// the form's DialogResult (OK when answer leaves it None). Returns how many were answered.
+        /// </summary>
+        public static int AnswerDialogs(Action<Form> answer, Action action)
+        {
+            int count = 0;
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 50;
+                timer.Tick += delegate
+                {
+                    foreach (Form form in Application.OpenForms)
+                    {
+                        if (form.Modal && form.Visible)
+                        {
+                            count++;
+                            // Mono keeps the result of the form's last showing.
+                            form.DialogResult = DialogResult.None;
+                            if (answer != null)
+                            {
+                                answer(form);
+                            }
+                            if (form.DialogResult == DialogResult.None)
+                            {
+                                form.DialogResult = DialogResult.OK;
+                            }
+                            break;
+                        }
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return count;
+        }
+    }
+}
