@@ -35,6 +35,10 @@ namespace SecretDataManager
         private LinkLabel linkLabel_hideFile;
         private LinkLabel linkLabel_takeOut;
 
+        // The host whose files are listed: the list's selection is lost while the list has no
+        // handle yet (Mono), so it is kept here too.
+        private string selectedHost = "";
+
         public HideInFilePanel(SecretDataManagerForm _caller)
         {
             this.InitializeComponent();
@@ -116,7 +120,7 @@ namespace SecretDataManager
             // 
             // columnHeader_host
             // 
-            this.columnHeader_host.Width = 350;
+            this.columnHeader_host.Width = 340;
             // 
             // columnHeader_hostFiles
             // 
@@ -125,11 +129,11 @@ namespace SecretDataManager
             // 
             // columnHeader_firstHide
             // 
-            this.columnHeader_firstHide.Width = 120;
+            this.columnHeader_firstHide.Width = 125;
             // 
             // columnHeader_lastAccess
             // 
-            this.columnHeader_lastAccess.Width = 120;
+            this.columnHeader_lastAccess.Width = 125;
             // 
             // linkLabel_addHost
             // 
@@ -191,11 +195,11 @@ namespace SecretDataManager
             // 
             // columnHeader_location
             // 
-            this.columnHeader_location.Width = 280;
+            this.columnHeader_location.Width = 270;
             // 
             // columnHeader_hiddenTime
             // 
-            this.columnHeader_hiddenTime.Width = 120;
+            this.columnHeader_hiddenTime.Width = 125;
             // 
             // linkLabel_hideFile
             // 
@@ -297,6 +301,14 @@ namespace SecretDataManager
             {
                 this.listView_hosts.Items[0].Selected = true;
             }
+            this.selectedHost = "";
+            foreach (ListViewItem item in this.listView_hosts.Items)
+            {
+                if (item.Selected)
+                {
+                    this.selectedHost = (string)item.Tag;
+                }
+            }
             this.listView_hosts.EndUpdate();
             if (loadFiles)
             {
@@ -307,11 +319,7 @@ namespace SecretDataManager
 
         private string GetSelectedHost()
         {
-            if (this.listView_hosts.SelectedItems.Count == 0)
-            {
-                return "";
-            }
-            return this.listView_hosts.SelectedItems[0].Tag as string;
+            return this.selectedHost;
         }
 
         private void LoadHiddenFiles()
@@ -357,6 +365,11 @@ namespace SecretDataManager
 
         private void listView_hosts_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (this.listView_hosts.SelectedItems.Count == 0)
+            {
+                return;
+            }
+            this.selectedHost = (string)this.listView_hosts.SelectedItems[0].Tag;
             this.LoadHiddenFiles();
         }
 

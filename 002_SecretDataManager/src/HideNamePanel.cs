@@ -142,28 +142,28 @@ namespace SecretDataManager
             // 
             // columnHeader_name
             // 
-            this.columnHeader_name.Width = 130;
+            this.columnHeader_name.Width = 120;
             // 
             // columnHeader_location
             // 
-            this.columnHeader_location.Width = 190;
+            this.columnHeader_location.Width = 170;
             // 
             // columnHeader_type
             // 
-            this.columnHeader_type.Width = 60;
+            this.columnHeader_type.Width = 55;
             // 
             // columnHeader_size
             // 
             this.columnHeader_size.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-            this.columnHeader_size.Width = 70;
+            this.columnHeader_size.Width = 60;
             // 
             // columnHeader_hiddenTime
             // 
-            this.columnHeader_hiddenTime.Width = 110;
+            this.columnHeader_hiddenTime.Width = 125;
             // 
             // columnHeader_modifiedTime
             // 
-            this.columnHeader_modifiedTime.Width = 110;
+            this.columnHeader_modifiedTime.Width = 125;
             // 
             // linkLabel_hideFolder
             // 

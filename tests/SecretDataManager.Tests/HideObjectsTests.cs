@@ -49,6 +49,19 @@ namespace SecretDataManager.Tests
             return text;
         }
 
+        /// <summary>
+        /// Reads a dialog and closes it with OK; set here, as the dialogs in gVars are shown again
+        /// and Mono keeps their last DialogResult.
+        /// </summary>
+        private static Action<Form> Read(Action<string> text)
+        {
+            return f =>
+            {
+                text(AllText(f));
+                f.DialogResult = DialogResult.OK;
+            };
+        }
+
         [Fact]
         public void HiddenNamesSurviveARestartAndComeBackWhenTheUserIsDeleted()
         {
@@ -138,6 +151,10 @@ namespace SecretDataManager.Tests
             new HideInFileHelper(gVars).HideOneFileToHost(Path.Combine(folder, "b.txt"), Path.Combine(folder, "tool.exe"));
 
             HideObjects manager = new HideObjects(form, true, true);
+            Form shownManager = new Form();
+            shownManager.Controls.Add(manager);
+            shownManager.Show();
+            Application.DoEvents();
             ListView objects = (ListView)manager.Controls.Find("listView_objects", true)[0];
             ListView hosts = (ListView)manager.Controls.Find("listView_hosts", true)[0];
             ListView files = (ListView)manager.Controls.Find("listView_files", true)[0];
@@ -153,6 +170,7 @@ namespace SecretDataManager.Tests
             Assert.Equal("hidden name", File.ReadAllText(Path.Combine(folder, "a.txt")));
             Assert.Equal(0, HiddenRecords(new GlobalVars()).Count);
             Assert.Equal(SystemColors.GrayText, objects.Items[0].ForeColor);
+            shownManager.Close();
             form.Close();
         }
 
@@ -170,7 +188,7 @@ namespace SecretDataManager.Tests
             // A host that already holds files cannot itself go into another host.
             byte[] hostBytes = File.ReadAllBytes(Path.Combine(folder, "host.exe"));
             string shown = "";
-            TestStore.AnswerDialogs(f => shown += AllText(f), () =>
+            TestStore.AnswerDialogs(Read(t => shown += t), () =>
                 Assert.NotEqual("", hifHelper.HideOneFileToHost(Path.Combine(folder, "host.exe"), Path.Combine(folder, "other.exe"))));
             Assert.Contains(gVars.culture.GetCultureText("hide_in_file_host_error"), shown);
             Assert.Equal(hostBytes, File.ReadAllBytes(Path.Combine(folder, "host.exe")));
@@ -183,12 +201,12 @@ namespace SecretDataManager.Tests
             string inSafe = Path.Combine(safeDir, "s.txt");
             File.WriteAllText(inSafe, "safe");
             shown = "";
-            TestStore.AnswerDialogs(f => shown += AllText(f), () =>
+            TestStore.AnswerDialogs(Read(t => shown += t), () =>
             {
                 new HideNameHelper(gVars, safeDir, new List<string>() { "s.txt" }).HideNameObj();
                 Assert.NotEqual("", hifHelper.HideOneFileToHost(inSafe, Path.Combine(folder, "other.exe")));
             });
-            Assert.Contains(inSafe, shown);
+            Assert.Contains(gVars.culture.GetCultureText("hide_name_error"), shown);
             Assert.Contains(gVars.culture.GetCultureText("hide_in_file_safe_error"), shown);
             Assert.Equal("safe", File.ReadAllText(inSafe));
             Assert.Equal(0, HiddenRecords(gVars).Count);
