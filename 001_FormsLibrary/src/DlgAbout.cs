@@ -20,7 +20,13 @@ namespace FormsLibrary
         private Label label_account;
 
         public DlgAbout(GlobalVars _gVars)
-            : base(false, true, _gVars.culture.GetCultureText("close"), false, _gVars.culture.GetCultureText("close"), false, _gVars.culture.GetCultureText("secret_data_manager"), _gVars.culture.GetCultureText("about"), null, new UserControl(), FormBorderStyle.FixedDialog)
+            : this(_gVars, _gVars.culture.GetCultureText("about"))
+        {
+        }
+
+        /// <summary>The same dialog under another header message (Support center).</summary>
+        protected DlgAbout(GlobalVars _gVars, string message)
+            : base(false, true, _gVars.culture.GetCultureText("close"), false, _gVars.culture.GetCultureText("close"), false, _gVars.culture.GetCultureText("secret_data_manager"), message, null, new UserControl(), FormBorderStyle.FixedDialog)
         {
             this.gVars = _gVars;
             this.InitializeComponent();

@@ -40,21 +40,7 @@ namespace FormsLibrary
             this.label_userName.Text = this.gVars.culture.GetCultureText("user_name");
             this.label_password.Text = this.gVars.culture.GetCultureText("password");
             this.label_password2.Text = this.gVars.culture.GetCultureText("password_again");
-            this.label_language.Text = this.gVars.culture.GetCultureText("language");
-            this.label_safeLevel.Text = this.gVars.culture.GetCultureText("safe_level");
-            this.checkBox_hideName.Text = this.gVars.culture.GetCultureText("hide_name");
-            this.checkBox_hideInFile.Text = this.gVars.culture.GetCultureText("hide_in_file");
-
-            this.languages = new List<string>();
-            foreach (string name in typeof(CultureManager).Assembly.GetManifestResourceNames())
-            {
-                if (name.StartsWith("FormsLibrary.Culture.") && name.EndsWith(".txt"))
-                {
-                    string language = name.Substring("FormsLibrary.Culture.".Length, name.Length - "FormsLibrary.Culture.".Length - ".txt".Length);
-                    this.languages.Add(language);
-                    this.comboBox_language.Items.Add(new CultureInfo(language).NativeName);
-                }
-            }
+            this.languages = DlgAddUser.FillPreferenceFields(this.gVars, this.label_language, this.comboBox_language, this.label_safeLevel, this.checkBox_hideName, this.checkBox_hideInFile);
             this.comboBox_language.SelectedIndex = Math.Max(0, this.languages.IndexOf(this.gVars.culture.productCultureInfo.TwoLetterISOLanguageName));
             this.comboBox_safeLevel.SelectedItem = "1";
 
@@ -199,6 +185,31 @@ namespace FormsLibrary
                 this.ControlBox = false;
             }
             this.ActiveControl = this.textBox_userName;
+        }
+
+        /// <summary>
+        /// The texts of the preference fields DlgAddUser and DlgViewUser share, and the language
+        /// combo filled with the languages the culture tables are embedded for; returns those
+        /// two-letter languages in the combo's order.
+        /// </summary>
+        internal static List<string> FillPreferenceFields(GlobalVars gVars, Label label_language, ComboBox comboBox_language, Label label_safeLevel, CheckBox checkBox_hideName, CheckBox checkBox_hideInFile)
+        {
+            label_language.Text = gVars.culture.GetCultureText("language");
+            label_safeLevel.Text = gVars.culture.GetCultureText("safe_level");
+            checkBox_hideName.Text = gVars.culture.GetCultureText("hide_name");
+            checkBox_hideInFile.Text = gVars.culture.GetCultureText("hide_in_file");
+
+            List<string> languages = new List<string>();
+            foreach (string name in typeof(CultureManager).Assembly.GetManifestResourceNames())
+            {
+                if (name.StartsWith("FormsLibrary.Culture.") && name.EndsWith(".txt"))
+                {
+                    string language = name.Substring("FormsLibrary.Culture.".Length, name.Length - "FormsLibrary.Culture.".Length - ".txt".Length);
+                    languages.Add(language);
+                    comboBox_language.Items.Add(new CultureInfo(language).NativeName);
+                }
+            }
+            return languages;
         }
 
         private void OKClick(object sender, EventArgs e)

@@ -109,37 +109,24 @@ namespace FormsLibrary
 
         public string[] ShowAsk(string title, string subTitle, string message, string icon, int inputWidth, int passwordFlag, string defaultInput)
         {
-            this.Text = title;
-            this.label_subTitle.Text = subTitle;
-            this.label_message.Text = message;
             this.button_ok.Text = this.gVars.culture.GetCultureText("ok");
             this.button_cancel.Text = this.gVars.culture.GetCultureText("cancel");
-            this.pictureBox_icon.Image = DlgMsg.GetIconImage(icon);
             bool showInput = inputWidth != 0;
             this.textBox_input.Visible = showInput;
             this.textBox_input.Width = inputWidth > 0 ? inputWidth : 260;
             this.textBox_input.UseSystemPasswordChar = passwordFlag == 1;
             this.textBox_input.Text = defaultInput;
 
-            Size textSize = new Size(380, 0);
-            this.label_subTitle.Size = DlgMsg.GetTextSize(this.label_subTitle, textSize.Width);
-            this.label_message.Top = this.label_subTitle.Bottom + 8;
-            this.label_message.Size = DlgMsg.GetTextSize(this.label_message, textSize.Width);
+            DlgMsg.SetHeading(this, this.pictureBox_icon, this.label_subTitle, this.label_message, title, subTitle, message, icon, 380);
             int bottom = Math.Max(this.pictureBox_icon.Bottom, this.label_message.Bottom);
             if (showInput)
             {
                 this.textBox_input.Top = bottom + 10;
                 bottom = this.textBox_input.Bottom;
             }
-            this.ClientSize = new Size(56 + textSize.Width + 12, bottom + 16 + this.button_ok.Height + 12);
-            this.button_cancel.Location = new Point(this.ClientSize.Width - this.button_cancel.Width - 12, bottom + 16);
-            this.button_ok.Location = new Point(this.button_cancel.Left - this.button_ok.Width - 8, bottom + 16);
             this.ActiveControl = showInput ? (Control)this.textBox_input : this.button_ok;
             this.textBox_input.SelectAll();
-
-            // This dialog is shown again and again; Mono keeps the last DialogResult otherwise.
-            this.DialogResult = DialogResult.None;
-            DialogResult result = this.ShowDialog();
+            DialogResult result = DlgMsg.ShowWithButtons(this, 380, bottom, this.button_ok, this.button_cancel);
             return new string[] { result == DialogResult.OK ? "ok" : "cancel", this.textBox_input.Text };
         }
     }

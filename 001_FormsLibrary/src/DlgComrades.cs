@@ -29,8 +29,6 @@ namespace FormsLibrary
             this.gVars = _gVars;
             this.InitializeComponent();
 
-            this.columnHeader_name.Text = this.gVars.culture.GetCultureText("comrade_name");
-            this.columnHeader_email.Text = this.gVars.culture.GetCultureText("subscription_email");
             this.label_name.Text = this.gVars.culture.GetCultureText("comrade_name");
             this.label_email.Text = this.gVars.culture.GetCultureText("subscription_email");
             this.button_add.Text = this.gVars.culture.GetCultureText("add");
@@ -135,12 +133,23 @@ namespace FormsLibrary
 
         private void RefreshComrades()
         {
-            this.listView_comrades.Items.Clear();
-            foreach (string[] comrade in this.gVars.comradesManager.GetComrades())
-            {
-                this.listView_comrades.Items.Add(new ListViewItem(comrade));
-            }
+            DlgComrades.ListComrades(this.gVars, this.listView_comrades);
             this.button_delete.Enabled = false;
+        }
+
+        /// <summary>
+        /// The current user's comrades, a row each (name, subscription e-mail), under their column
+        /// titles: as Comrades and Encrypt to list them.
+        /// </summary>
+        internal static void ListComrades(GlobalVars gVars, ListView listView_comrades)
+        {
+            listView_comrades.Columns[0].Text = gVars.culture.GetCultureText("comrade_name");
+            listView_comrades.Columns[1].Text = gVars.culture.GetCultureText("subscription_email");
+            listView_comrades.Items.Clear();
+            foreach (string[] comrade in gVars.comradesManager.GetComrades())
+            {
+                listView_comrades.Items.Add(new ListViewItem(comrade));
+            }
         }
 
         private void button_add_Click(object sender, EventArgs e)

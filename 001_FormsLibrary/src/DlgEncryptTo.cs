@@ -24,12 +24,7 @@ namespace FormsLibrary
             this.gVars = _gVars;
             this.InitializeComponent();
 
-            this.columnHeader_name.Text = this.gVars.culture.GetCultureText("comrade_name");
-            this.columnHeader_email.Text = this.gVars.culture.GetCultureText("subscription_email");
-            foreach (string[] comrade in this.gVars.comradesManager.GetComrades())
-            {
-                this.listView_comrades.Items.Add(new ListViewItem(comrade));
-            }
+            DlgComrades.ListComrades(this.gVars, this.listView_comrades);
 
             this.BeResize = true;
             this.OKClicked += new ButtonClickDelegate(this.OKClick);

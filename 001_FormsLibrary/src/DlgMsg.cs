@@ -74,23 +74,45 @@ namespace FormsLibrary
 
         public void ShowMsg(string title, string subTitle, string message, string icon)
         {
-            this.Text = title;
-            this.label_subTitle.Text = subTitle;
-            this.label_message.Text = message;
             this.button_ok.Text = this.gVars.culture.GetCultureText("ok");
-            this.pictureBox_icon.Image = DlgMsg.GetIconImage(icon);
-
-            Size textSize = new Size(380, 0);
-            this.label_subTitle.Size = DlgMsg.GetTextSize(this.label_subTitle, textSize.Width);
-            this.label_message.Top = this.label_subTitle.Bottom + 8;
-            this.label_message.Size = DlgMsg.GetTextSize(this.label_message, textSize.Width);
+            DlgMsg.SetHeading(this, this.pictureBox_icon, this.label_subTitle, this.label_message, title, subTitle, message, icon, 380);
             int bottom = Math.Max(this.pictureBox_icon.Bottom, this.label_message.Bottom);
-            this.ClientSize = new Size(56 + textSize.Width + 12, bottom + 16 + this.button_ok.Height + 12);
-            this.button_ok.Location = new Point(this.ClientSize.Width - this.button_ok.Width - 12, bottom + 16);
+            DlgMsg.ShowWithButtons(this, 380, bottom, this.button_ok, null);
+        }
 
-            // This dialog is shown again and again; Mono keeps the last DialogResult otherwise.
-            this.DialogResult = DialogResult.None;
-            this.ShowDialog();
+        /// <summary>
+        /// The top of DlgMsg, DlgAsk and DlgMsgList: the window title, the icon, and the sub-title
+        /// with the message below it, both wrapped at width.
+        /// </summary>
+        internal static void SetHeading(Form dialog, PictureBox pictureBox_icon, Label label_subTitle, Label label_message, string title, string subTitle, string message, string icon, int width)
+        {
+            dialog.Text = title;
+            label_subTitle.Text = subTitle;
+            label_message.Text = message;
+            pictureBox_icon.Image = DlgMsg.GetIconImage(icon);
+            label_subTitle.Size = DlgMsg.GetTextSize(label_subTitle, width);
+            label_message.Top = label_subTitle.Bottom + 8;
+            label_message.Size = DlgMsg.GetTextSize(label_message, width);
+        }
+
+        /// <summary>
+        /// Fits the dialog to text of that width whose content ends at bottom, puts OK below it at
+        /// the right (left of Cancel when button_cancel is not null) and shows it modal.
+        /// </summary>
+        internal static DialogResult ShowWithButtons(Form dialog, int width, int bottom, Button button_ok, Button button_cancel)
+        {
+            dialog.ClientSize = new Size(56 + width + 12, bottom + 16 + button_ok.Height + 12);
+            int right = dialog.ClientSize.Width - 12;
+            if (button_cancel != null)
+            {
+                button_cancel.Location = new Point(right - button_cancel.Width, bottom + 16);
+                right = button_cancel.Left - 8;
+            }
+            button_ok.Location = new Point(right - button_ok.Width, bottom + 16);
+
+            // These dialogs are shown again and again; Mono keeps the last DialogResult otherwise.
+            dialog.DialogResult = DialogResult.None;
+            return dialog.ShowDialog();
         }
 
         /// <summary>

@@ -145,9 +145,6 @@ namespace FormsLibrary
             {
                 return new string[] { "", "" };
             }
-            this.Text = title;
-            this.label_subTitle.Text = subTitle;
-            this.label_message1.Text = message1;
             this.label_message2.Text = message2;
             bool showMessage2 = !String.IsNullOrEmpty(message2);
             this.label_message2.Visible = showMessage2;
@@ -155,27 +152,18 @@ namespace FormsLibrary
             this.button_cancel.Text = this.gVars.culture.GetCultureText("cancel");
             bool showCancel = "ask".Equals(icon);
             this.button_cancel.Visible = showCancel;
-            this.pictureBox_icon.Image = DlgMsg.GetIconImage(icon);
 
-            Size textSize = new Size(this.listView_items.Width, 0);
-            this.label_subTitle.Size = DlgMsg.GetTextSize(this.label_subTitle, textSize.Width);
-            this.label_message1.Top = this.label_subTitle.Bottom + 8;
-            this.label_message1.Size = DlgMsg.GetTextSize(this.label_message1, textSize.Width);
+            int width = this.listView_items.Width;
+            DlgMsg.SetHeading(this, this.pictureBox_icon, this.label_subTitle, this.label_message1, title, subTitle, message1, icon, width);
             this.listView_items.Top = this.label_message1.Bottom + 8;
             int bottom = this.listView_items.Bottom;
             if (showMessage2)
             {
                 this.label_message2.Top = bottom + 8;
-                this.label_message2.Size = DlgMsg.GetTextSize(this.label_message2, textSize.Width);
+                this.label_message2.Size = DlgMsg.GetTextSize(this.label_message2, width);
                 bottom = this.label_message2.Bottom;
             }
-            this.ClientSize = new Size(56 + textSize.Width + 12, bottom + 16 + this.button_ok.Height + 12);
-            this.button_cancel.Location = new Point(this.ClientSize.Width - this.button_cancel.Width - 12, bottom + 16);
-            this.button_ok.Location = new Point((showCancel ? this.button_cancel.Left - 8 : this.ClientSize.Width - 12) - this.button_ok.Width, bottom + 16);
-
-            // This dialog is shown again and again; Mono keeps the last DialogResult otherwise.
-            this.DialogResult = DialogResult.None;
-            DialogResult result = this.ShowDialog();
+            DialogResult result = DlgMsg.ShowWithButtons(this, width, bottom, this.button_ok, showCancel ? this.button_cancel : null);
             this.CleanListItems();
             return new string[] { result == DialogResult.OK ? "ok" : "cancel", "" };
         }

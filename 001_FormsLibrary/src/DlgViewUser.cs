@@ -33,21 +33,7 @@ namespace FormsLibrary
             this.InitializeComponent();
 
             this.label_userName.Text = this.gVars.culture.GetCultureText("current_user_is") + " " + this.gVars.userManager.GetCurrentUserName();
-            this.label_language.Text = this.gVars.culture.GetCultureText("language");
-            this.label_safeLevel.Text = this.gVars.culture.GetCultureText("safe_level");
-            this.checkBox_hideName.Text = this.gVars.culture.GetCultureText("hide_name");
-            this.checkBox_hideInFile.Text = this.gVars.culture.GetCultureText("hide_in_file");
-
-            this.languages = new List<string>();
-            foreach (string name in typeof(CultureManager).Assembly.GetManifestResourceNames())
-            {
-                if (name.StartsWith("FormsLibrary.Culture.") && name.EndsWith(".txt"))
-                {
-                    string language = name.Substring("FormsLibrary.Culture.".Length, name.Length - "FormsLibrary.Culture.".Length - ".txt".Length);
-                    this.languages.Add(language);
-                    this.comboBox_language.Items.Add(new CultureInfo(language).NativeName);
-                }
-            }
+            this.languages = DlgAddUser.FillPreferenceFields(this.gVars, this.label_language, this.comboBox_language, this.label_safeLevel, this.checkBox_hideName, this.checkBox_hideInFile);
             this.comboBox_language.SelectedIndex = Math.Max(0, this.languages.IndexOf(this.gVars.userManager.GetCurrentValue("language")));
 
             string safeLevel = this.gVars.userManager.GetCurrentValue("safe_level");

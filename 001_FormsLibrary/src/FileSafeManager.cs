@@ -270,11 +270,7 @@ namespace FormsLibrary
             XmlElement record = GetFileRecord(folder, oldName);
             if (record != null)
             {
-                XmlElement old = GetFileRecord(folder, newName);
-                if (old != null)
-                {
-                    folder.RemoveChild(old);
-                }
+                RemoveFileRecord(folder, newName);
                 record.SetAttribute("name", newName);
             }
             string archiveDir = this.GetArchiveDirByFolder(folder);
@@ -302,18 +298,11 @@ namespace FormsLibrary
                 return;
             }
             string name = Path.GetFileName(fileFullPath);
-            XmlElement record = GetFileRecord(folder, name);
-            if (record != null)
-            {
-                folder.RemoveChild(record);
-            }
+            RemoveFileRecord(folder, name);
             string archiveDir = this.GetArchiveDirByFolder(folder);
             if (Directory.Exists(archiveDir))
             {
-                foreach (string copy in GetArchivedCopies(archiveDir, name))
-                {
-                    File.Delete(copy);
-                }
+                TrimArchived(archiveDir, name, 0);
             }
             this.SaveFileSafe();
         }
@@ -407,14 +396,9 @@ namespace FormsLibrary
         /// <summary>Asks for a new name; returns it, or "" when nothing was renamed.</summary>
         public string RenameFolder(string folderName)
         {
-            XmlElement folder = this.GetFolderElement(folderName);
+            XmlElement folder = this.GetChangeableFolder(folderName);
             if (folder == null)
             {
-                return "";
-            }
-            if (this.IsRootFolder(folder))
-            {
-                this.ShowRootRefused();
                 return "";
             }
             string[] result = this.gVars.dlgAsk.ShowAsk(this.gVars.culture.GetCultureText("secret_data_manager"),
@@ -549,11 +533,7 @@ namespace FormsLibrary
                 try
                 {
                     fi.Delete();
-                    XmlElement record = GetFileRecord(folder, fi.Name);
-                    if (record != null)
-                    {
-                        folder.RemoveChild(record);
-                    }
+                    RemoveFileRecord(folder, fi.Name);
                 }
                 catch (Exception ex)
                 {
@@ -615,16 +595,13 @@ namespace FormsLibrary
                 return;
             }
             string name = Path.GetFileName(fileFullPath);
-            XmlElement record = GetFileRecord(folder, name);
             if (!CommonTools.EnsureBoolReader(folder, "default_check", true) || !File.Exists(fileFullPath))
             {
-                if (record != null)
-                {
-                    folder.RemoveChild(record);
-                }
+                RemoveFileRecord(folder, name);
             }
             else
             {
+                XmlElement record = GetFileRecord(folder, name);
                 if (record == null)
                 {
                     record = folder.OwnerDocument.CreateElement("file");
@@ -716,14 +693,9 @@ namespace FormsLibrary
 
         private string RemoveFolder(string folderName, bool wipe)
         {
-            XmlElement folder = this.GetFolderElement(folderName);
+            XmlElement folder = this.GetChangeableFolder(folderName);
             if (folder == null)
             {
-                return "";
-            }
-            if (this.IsRootFolder(folder))
-            {
-                this.ShowRootRefused();
                 return "";
             }
             this.gVars.dlgMsgList.CleanListItems();
@@ -783,9 +755,19 @@ namespace FormsLibrary
             return rootName;
         }
 
-        private void ShowRootRefused()
+        /// <summary>
+        /// The folder that RenameFolder and RemoveFolder change: null when there is none, or when
+        /// it is the safe's root, which they refuse with a message.
+        /// </summary>
+        private XmlElement GetChangeableFolder(string folderName)
         {
+            XmlElement folder = this.GetFolderElement(folderName);
+            if (folder == null || !this.IsRootFolder(folder))
+            {
+                return folder;
+            }
             this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("safe_file_error_title"), this.gVars.culture.GetCultureText("cannot_change_file_safe_root"), "info");
+            return null;
         }
 
         /// <summary>The current user's "file_safe" element (made when missing); null with no current user.</summary>
@@ -879,6 +861,15 @@ namespace FormsLibrary
                 }
             }
             return null;
+        }
+
+        private static void RemoveFileRecord(XmlElement folder, string fileName)
+        {
+            XmlElement record = GetFileRecord(folder, fileName);
+            if (record != null)
+            {
+                folder.RemoveChild(record);
+            }
         }
 
         private bool IsRootFolder(XmlElement folder)
