@@ -98,15 +98,13 @@ namespace FormsLibrary
             }
 
             string email = userManager.GetCurrentValue("subscription_email");
-            int daysLeft;
+            int daysLeft = new VerifyAccount(gVars).DaysLeft();
             if (String.IsNullOrEmpty(email))
             {
-                daysLeft = DaysLeft(userManager.GetCurrentValue("create_date"), 31);
                 state = state + "\r\n" + gVars.culture.GetCultureText("trial_account");
             }
             else
             {
-                daysLeft = DaysLeft(userManager.GetCurrentValue("subscription_date"), 366);
                 DateTime date;
                 string dateText = userManager.GetCurrentValue("subscription_date");
                 if (DateTime.TryParseExact(dateText, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
@@ -127,18 +125,6 @@ namespace FormsLibrary
                     + gVars.culture.GetCultureText(String.IsNullOrEmpty(email) ? "please_subscribe" : "please_renew") + ".";
             }
             return state;
-        }
-
-        // Days left of a term of termDays from a yyyyMMdd date; -1 when it has run out (or the
-        // date is unreadable or after today).
-        private static int DaysLeft(string yyyyMMdd, int termDays)
-        {
-            int backDay = CommonTools.BackDays(yyyyMMdd);
-            if (backDay < 0 || backDay > termDays)
-            {
-                return -1;
-            }
-            return termDays - backDay;
         }
 
         private void OKClick(object sender, EventArgs e)

@@ -99,7 +99,12 @@ namespace FormsLibrary
 
         public string GetSafeLocation()
         {
-            XmlElement safe = this.GetSafeElement();
+            return LocationOf(this.GetSafeElement());
+        }
+
+        /// <summary>The location a user's "file_safe" element names; the default one when it names none.</summary>
+        private static string LocationOf(XmlElement safe)
+        {
             if (safe == null || String.IsNullOrEmpty(safe.GetAttribute("location")))
             {
                 return Path.Combine(Safeway.LocalDataDir, "FileSafe");
@@ -178,12 +183,8 @@ namespace FormsLibrary
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
-                if (!(ex is IOException || ex is UnauthorizedAccessException))
-                {
-                    throw;
-                }
                 this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("safe_file_error_title"), this.gVars.culture.GetCultureText("file_safe_move_error") + "\r\n\r\n" + newLocation, "warning");
                 return;
             }
@@ -222,15 +223,9 @@ namespace FormsLibrary
             {
                 return false;
             }
-            string defaultLocation = Path.Combine(Safeway.LocalDataDir, "FileSafe");
             foreach (XmlNode user in this.gVars.userManager.xmlUserDoc.DocumentElement.SelectNodes("user"))
             {
-                string location = defaultLocation;
-                XmlElement safe = user.SelectSingleNode("file_safe") as XmlElement;
-                if (safe != null && !String.IsNullOrEmpty(safe.GetAttribute("location")))
-                {
-                    location = safe.GetAttribute("location");
-                }
+                string location = LocationOf(user.SelectSingleNode("file_safe") as XmlElement);
                 if (IsSameOrUnder(dirFullName, Path.Combine(location, ((XmlElement)user).GetAttribute("user_id"))))
                 {
                     return true;
@@ -249,8 +244,7 @@ namespace FormsLibrary
             {
                 return false;
             }
-            string safeText = this.gVars.culture.GetCultureText("file_safe");
-            if (path.Equals(safeText) || path.StartsWith(safeText + "\\") || path.StartsWith(safeText + "/"))
+            if (IOUtility.IsUnderTreeRoot(path, this.gVars.culture.GetCultureText("file_safe")))
             {
                 return true;
             }
@@ -367,12 +361,8 @@ namespace FormsLibrary
             {
                 Directory.CreateDirectory(Path.Combine(this.GetSafeLocationUserRoot(), folderNewName));
             }
-            catch (Exception ex)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
-                if (!(ex is IOException || ex is UnauthorizedAccessException))
-                {
-                    throw;
-                }
                 this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("new_folder_name"), this.gVars.culture.GetCultureText("folder_is_not_available"), "warning");
                 return "";
             }
@@ -442,12 +432,8 @@ namespace FormsLibrary
                     Directory.Move(oldArchiveDir, Path.Combine(this.GetSafeLocationUserRootArchive(), newName));
                 }
             }
-            catch (Exception ex)
+            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
             {
-                if (!(ex is IOException || ex is UnauthorizedAccessException))
-                {
-                    throw;
-                }
                 this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("rename_error_title_dir"), this.gVars.culture.GetCultureText("rename_error"), "warning");
                 return "";
             }
@@ -535,12 +521,8 @@ namespace FormsLibrary
                     fi.Delete();
                     RemoveFileRecord(folder, fi.Name);
                 }
-                catch (Exception ex)
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                 {
-                    if (!(ex is IOException || ex is UnauthorizedAccessException))
-                    {
-                        throw;
-                    }
                     this.gVars.dlgMsgList.AddItemToList(this.GetTreePath(folder, fi.Name), "file");
                     hasRep = false;
                 }
@@ -727,12 +709,8 @@ namespace FormsLibrary
                         Directory.Delete(dir, true);
                     }
                 }
-                catch (Exception ex)
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
                 {
-                    if (!(ex is IOException || ex is UnauthorizedAccessException))
-                    {
-                        throw;
-                    }
                 }
                 if (Directory.Exists(dir))
                 {

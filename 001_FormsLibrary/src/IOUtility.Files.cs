@@ -43,7 +43,7 @@ namespace FormsLibrary
             foreach (string rootKey in rootKeys)
             {
                 string rootText = gVars.culture.GetCultureText(rootKey);
-                if (path.Equals(rootText) || path.StartsWith(rootText + "\\") || path.StartsWith(rootText + "/"))
+                if (IsUnderTreeRoot(path, rootText))
                 {
                     string rootDir;
                     if (rootKey.Equals("desktop"))
@@ -77,6 +77,12 @@ namespace FormsLibrary
                 tail = tail.Substring(1);
             }
             return path[0] + tail;
+        }
+
+        /// <summary>True for the tree path of a root node (by its text) and for the paths under it.</summary>
+        public static bool IsUnderTreeRoot(string path, string rootText)
+        {
+            return path.Equals(rootText) || path.StartsWith(rootText + "\\") || path.StartsWith(rootText + "/");
         }
 
         /// <summary>

@@ -49,15 +49,13 @@ namespace FormsLibrary
         public string[] EncodeDecodeOne(string srcPath, string tmpPath, string jobStr, bool beInSafe)
         {
             string target = "";
-            if (jobStr.Equals("encode") && beInSafe)
+            if (jobStr.Equals("encode"))
             {
                 // In the file safe a .plsdm of that name is replaced, and the one it replaces is
                 // archived.
-                target = this.EncodeFileInSafe(srcPath, srcPath + HelperMethods.FILETYPE, this.gVars.comradesManager.myComrades);
-            }
-            else if (jobStr.Equals("encode"))
-            {
-                target = this.EncodeFile(srcPath, srcPath + HelperMethods.FILETYPE, this.gVars.comradesManager.myComrades);
+                target = beInSafe
+                    ? this.EncodeFileInSafe(srcPath, srcPath + HelperMethods.FILETYPE, this.gVars.comradesManager.myComrades)
+                    : this.EncodeFile(srcPath, srcPath + HelperMethods.FILETYPE, this.gVars.comradesManager.myComrades);
             }
             else if (jobStr.Equals("decode"))
             {
@@ -117,9 +115,7 @@ namespace FormsLibrary
                     using (FileStream output = new FileStream(target, FileMode.CreateNew, FileAccess.Write))
                     {
                         created = true;
-                        this.plsdmSafeway.DecryptStream(input, output,
-                            this.plsdmSafeway.DeriveFileKey(header.GetAttribute("owner_id"), header.GetAttribute("salt")),
-                            header.GetAttribute("iv"));
+                        this.plsdmSafeway.DecryptStream(input, output, this.FileKey(header), header.GetAttribute("iv"));
                     }
                 }
                 return target;
@@ -147,7 +143,7 @@ namespace FormsLibrary
             {
                 throw new IOException("Not an encrypted file: " + workFile);
             }
-            string tmpFile = Path.Combine(Path.GetDirectoryName(workFile), Guid.NewGuid().ToString("N") + ".tmp");
+            string tmpFile = TempFileBeside(workFile);
             if (!this.WritePlsdm(of.decryptedFile, tmpFile, doc))
             {
                 throw new IOException("Cannot encrypt " + of.decryptedFile);
@@ -182,7 +178,7 @@ namespace FormsLibrary
                 }
                 if (encrypted)
                 {
-                    string tmpFile = Path.Combine(Path.GetDirectoryName(target), Guid.NewGuid().ToString("N") + ".tmp");
+                    string tmpFile = TempFileBeside(target);
                     File.Copy(srcFile.FullName, tmpFile, false);
                     this.ReplaceInSafe(tmpFile, target);
                 }
@@ -198,13 +194,25 @@ namespace FormsLibrary
             }
         }
 
+        /// <summary>The AES key of a .plsdm, from its header's owner_id and salt.</summary>
+        private byte[] FileKey(XmlElement header)
+        {
+            return this.plsdmSafeway.DeriveFileKey(header.GetAttribute("owner_id"), header.GetAttribute("salt"));
+        }
+
+        /// <summary>A new file name in the folder of path, for a file written before it takes path's place.</summary>
+        private static string TempFileBeside(string path)
+        {
+            return Path.Combine(Path.GetDirectoryName(path), Guid.NewGuid().ToString("N") + ".tmp");
+        }
+
         /// <summary>
         /// Encrypts srcPath (as EncodeFile does) into target in the file safe, replacing a target
         /// that exists; returns target, or "" when encrypting fails.
         /// </summary>
         private string EncodeFileInSafe(string srcPath, string target, string shareEmails)
         {
-            string tmpFile = Path.Combine(Path.GetDirectoryName(target), Guid.NewGuid().ToString("N") + ".tmp");
+            string tmpFile = TempFileBeside(target);
             if (String.IsNullOrEmpty(this.EncodeFile(srcPath, tmpFile, shareEmails)))
             {
                 return "";
@@ -274,9 +282,7 @@ namespace FormsLibrary
                 {
                     created = true;
                     WriteSDMHeader(output, doc.OuterXml);
-                    this.plsdmSafeway.EncryptStream(input, output,
-                        this.plsdmSafeway.DeriveFileKey(header.GetAttribute("owner_id"), header.GetAttribute("salt")),
-                        header.GetAttribute("iv"));
+                    this.plsdmSafeway.EncryptStream(input, output, this.FileKey(header), header.GetAttribute("iv"));
                 }
                 return true;
             }

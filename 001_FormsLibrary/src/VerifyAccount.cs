@@ -18,11 +18,15 @@ namespace FormsLibrary
 
         public bool IsActiveAccount()
         {
-            if (!this.gVars.userManager.hasCurrentUser())
-            {
-                return false;
-            }
+            return this.gVars.userManager.hasCurrentUser() && this.DaysLeft() >= 0;
+        }
 
+        /// <summary>
+        /// Days left of the current account's term (trial or subscription); -1 when it has run
+        /// out, or its date is unreadable or after today (a term that has not started).
+        /// </summary>
+        public int DaysLeft()
+        {
             int backDay;
             int allowedDays;
             if (String.IsNullOrEmpty(this.gVars.userManager.GetCurrentValue("subscription_email")))
@@ -35,9 +39,7 @@ namespace FormsLibrary
                 backDay = CommonTools.BackDays(this.gVars.userManager.GetCurrentValue("subscription_date"));
                 allowedDays = 366;
             }
-
-            // A date after today has not started its term.
-            return backDay >= 0 && backDay <= allowedDays;
+            return (backDay >= 0 && backDay <= allowedDays) ? allowedDays - backDay : -1;
         }
     }
 }
