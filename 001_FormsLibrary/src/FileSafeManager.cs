@@ -165,7 +165,7 @@ namespace FormsLibrary
                 {
                     if (Directory.Exists(newUserDir))
                     {
-                        CopyDirectory(oldUserDir, newUserDir);
+                        IOUtility.CopyFolder(oldUserDir, newUserDir, true);
                         Directory.Delete(oldUserDir, true);
                     }
                     else
@@ -177,7 +177,7 @@ namespace FormsLibrary
                         catch (IOException)
                         {
                             // Another volume: copy, then delete.
-                            CopyDirectory(oldUserDir, newUserDir);
+                            IOUtility.CopyFolder(oldUserDir, newUserDir, true);
                             Directory.Delete(oldUserDir, true);
                         }
                     }
@@ -969,19 +969,6 @@ namespace FormsLibrary
                     sb.Append(b.ToString("x2"));
                 }
                 return sb.ToString();
-            }
-        }
-
-        private static void CopyDirectory(string src, string dest)
-        {
-            Directory.CreateDirectory(dest);
-            foreach (string file in Directory.GetFiles(src))
-            {
-                File.Copy(file, Path.Combine(dest, Path.GetFileName(file)), true);
-            }
-            foreach (string dir in Directory.GetDirectories(src))
-            {
-                CopyDirectory(dir, Path.Combine(dest, Path.GetFileName(dir)));
             }
         }
 

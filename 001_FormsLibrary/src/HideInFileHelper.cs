@@ -192,14 +192,7 @@ namespace FormsLibrary
                     {
                         return gVars.culture.GetCultureText("select_hidden_file_error");
                     }
-                    string name = file.GetAttribute("file_name");
-                    target = dir.FullName + name;
-                    int number = 0;
-                    while (File.Exists(target) || Directory.Exists(target))
-                    {
-                        number++;
-                        target = dir.FullName + Path.GetFileNameWithoutExtension(name) + "(" + number.ToString() + ")" + Path.GetExtension(name);
-                    }
+                    target = gVars.iou.GetNewFilePathForCopy(file.GetAttribute("file_name"), dir.FullName);
                     using (FileStream fsTarget = new FileStream(target, FileMode.CreateNew, FileAccess.Write))
                     {
                         CopyBytes(fs, hostLength + Int64.Parse(file.GetAttribute("offset")), fsTarget, Int64.Parse(file.GetAttribute("length")));

@@ -193,21 +193,8 @@ namespace FormsLibrary
                 {
                     throw;
                 }
-                CopyFolder(new DirectoryInfo(src), target);
+                IOUtility.CopyFolder(src, target, false);
                 Directory.Delete(src, true);
-            }
-        }
-
-        private static void CopyFolder(DirectoryInfo src, string target)
-        {
-            Directory.CreateDirectory(target);
-            foreach (FileInfo file in src.GetFiles())
-            {
-                file.CopyTo(Path.Combine(target, file.Name), false);
-            }
-            foreach (DirectoryInfo dir in src.GetDirectories())
-            {
-                CopyFolder(dir, Path.Combine(target, dir.Name));
             }
         }
     }

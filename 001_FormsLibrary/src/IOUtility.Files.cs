@@ -227,7 +227,8 @@ namespace FormsLibrary
             }
         }
 
-        private string GetNewFilePathForCopy(string fileName, string targetDirFullName)
+        /// <summary>targetDirFullName + fileName, or "name(n).ext" there when that is taken.</summary>
+        public string GetNewFilePathForCopy(string fileName, string targetDirFullName)
         {
             string destPath = targetDirFullName + fileName;
             int number = 0;
@@ -237,6 +238,20 @@ namespace FormsLibrary
                 destPath = targetDirFullName + Path.GetFileNameWithoutExtension(fileName) + "(" + Convert.ToString(number) + ")" + Path.GetExtension(fileName);
             }
             return destPath;
+        }
+
+        /// <summary>Copies the folder src with all it holds to target (made when missing).</summary>
+        public static void CopyFolder(string src, string target, bool overwrite)
+        {
+            Directory.CreateDirectory(target);
+            foreach (string file in Directory.GetFiles(src))
+            {
+                File.Copy(file, Path.Combine(target, Path.GetFileName(file)), overwrite);
+            }
+            foreach (string dir in Directory.GetDirectories(src))
+            {
+                CopyFolder(dir, Path.Combine(target, Path.GetFileName(dir)), overwrite);
+            }
         }
     }
 }

@@ -427,12 +427,9 @@ namespace SecretDataManager
             if (dlgFolder.result[0] != null && dlgFolder.result[0].Equals("ok") && !String.IsNullOrEmpty(dlgFolder.result[1]))
             {
                 HideInFileHelper hifHelper = new HideInFileHelper(caller.globalVars);
-                string msg = hifHelper.HideOneFileToHost(dlgFolder.result[1], host);
-                if (String.IsNullOrEmpty(msg))
+                // A hidden file's host is recorded and saved by the helper.
+                if (String.IsNullOrEmpty(hifHelper.HideOneFileToHost(dlgFolder.result[1], host)))
                 {
-                    string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                    caller.globalVars.userManager.UpdateTimeForHost(host, now, now);
-                    this.SaveToHostFile(true);
                     this.RefreshMainWindow();
                 }
                 this.LoadHostList(null, host, true);

@@ -300,15 +300,35 @@ namespace SecretDataManager
             bool canRemove = false;
             foreach (OpenedFile of in this.GetSelectedFiles())
             {
-                canOpen = canOpen || of.manageStatus == 1 || of.manageStatus == 2;
-                canClose = canClose || of.manageStatus == 0;
-                canAbort = canAbort || of.manageStatus == 0 || of.manageStatus == 3 || of.manageStatus == 7;
-                canRemove = canRemove || !caller.globalVars.fileManager.IsOpened(of.workFileName);
+                canOpen = canOpen || CanOpen(of);
+                canClose = canClose || CanClose(of);
+                canAbort = canAbort || CanAbort(of);
+                canRemove = canRemove || this.CanRemove(of);
             }
             this.button_open.Enabled = canOpen;
             this.button_close.Enabled = canClose;
             this.button_abort.Enabled = canAbort;
             this.button_remove.Enabled = canRemove;
+        }
+
+        private static bool CanOpen(OpenedFile of)
+        {
+            return of.manageStatus == 1 || of.manageStatus == 2;
+        }
+
+        private static bool CanClose(OpenedFile of)
+        {
+            return of.manageStatus == 0;
+        }
+
+        private static bool CanAbort(OpenedFile of)
+        {
+            return of.manageStatus == 0 || of.manageStatus == 3 || of.manageStatus == 7;
+        }
+
+        private bool CanRemove(OpenedFile of)
+        {
+            return !caller.globalVars.fileManager.IsOpened(of.workFileName);
         }
 
         private void dataGridView_files_SelectionChanged(object sender, EventArgs e)
@@ -402,7 +422,7 @@ namespace SecretDataManager
         {
             foreach (OpenedFile of in this.GetSelectedFiles())
             {
-                if (of.manageStatus == 1 || of.manageStatus == 2)
+                if (CanOpen(of))
                 {
                     of.manageStatus = -1;
                 }
@@ -418,7 +438,7 @@ namespace SecretDataManager
         {
             foreach (OpenedFile of in this.GetSelectedFiles())
             {
-                if (of.manageStatus == 0)
+                if (CanClose(of))
                 {
                     of.manageStatus = 3;
                 }
@@ -433,7 +453,7 @@ namespace SecretDataManager
         {
             foreach (OpenedFile of in this.GetSelectedFiles())
             {
-                if (of.manageStatus == 0 || of.manageStatus == 3 || of.manageStatus == 7)
+                if (CanAbort(of))
                 {
                     of.manageStatus = 4;
                 }
@@ -448,7 +468,7 @@ namespace SecretDataManager
         {
             foreach (OpenedFile of in this.GetSelectedFiles())
             {
-                if (!caller.globalVars.fileManager.IsOpened(of.workFileName))
+                if (this.CanRemove(of))
                 {
                     caller.globalVars.fileManager.openedFiles.Remove(of.workFileName);
                 }
