@@ -9,16 +9,11 @@ namespace SecretDataManager.Tests
     [Collection("Store")]
     public class DialogTests
     {
-        private static Control Find(Form form, string name)
-        {
-            return form.Controls.Find(name, true)[0];
-        }
-
         // The messages of the dialogs that open during action (each answered OK).
         private static List<string> MessagesShownBy(System.Action action)
         {
             List<string> messages = new List<string>();
-            TestStore.AnswerDialogs(form => messages.Add(Find(form, form is DlgMsgList ? "label_message1" : "label_message").Text), action);
+            TestStore.AnswerDialogs(form => messages.Add(TestStore.Find<Control>(form, form is DlgMsgList ? "label_message1" : "label_message").Text), action);
             return messages;
         }
 
@@ -30,22 +25,22 @@ namespace SecretDataManager.Tests
             DlgAddUser dlg = new DlgAddUser(gVars);
             dlg.InitialzeGld(true);
             dlg.Show();
-            Button ok = (Button)Find(dlg, "button_ok");
-            Assert.False(Find(dlg, "button_cancel").Visible);
+            Button ok = TestStore.Find<Button>(dlg, "button_ok");
+            Assert.False(TestStore.Find<Control>(dlg, "button_cancel").Visible);
             Assert.False(dlg.ControlBox);
 
-            Find(dlg, "textBox_password").Text = "pw";
-            Find(dlg, "textBox_password2").Text = "pw";
-            Find(dlg, "textBox_userName").Text = "  ";
+            TestStore.Find<Control>(dlg, "textBox_password").Text = "pw";
+            TestStore.Find<Control>(dlg, "textBox_password2").Text = "pw";
+            TestStore.Find<Control>(dlg, "textBox_userName").Text = "  ";
             Assert.Equal(new[] { gVars.culture.GetCultureText("user_name_empty") }, MessagesShownBy(() => ok.PerformClick()));
 
-            Find(dlg, "textBox_userName").Text = "carol";
-            Find(dlg, "textBox_password2").Text = "pW";
+            TestStore.Find<Control>(dlg, "textBox_userName").Text = "carol";
+            TestStore.Find<Control>(dlg, "textBox_password2").Text = "pW";
             Assert.Equal(new[] { gVars.culture.GetCultureText("passwords_differ") }, MessagesShownBy(() => ok.PerformClick()));
             Assert.True(dlg.Visible);
             Assert.False(gVars.userManager.hasCurrentUser());
 
-            Find(dlg, "textBox_password2").Text = "pw";
+            TestStore.Find<Control>(dlg, "textBox_password2").Text = "pw";
             Assert.Empty(MessagesShownBy(() => ok.PerformClick()));
             Assert.Equal(DialogResult.OK, dlg.DialogResult);
             dlg.Dispose();
@@ -119,11 +114,11 @@ namespace SecretDataManager.Tests
             {
                 if (form is DlgProgressBar)
                 {
-                    ((Button)Find(form, "button_quit")).PerformClick();
+                    TestStore.Find<Button>(form, "button_quit").PerformClick();
                 }
                 else
                 {
-                    shown.Add(Find(form, "label_message").Text);
+                    shown.Add(TestStore.Find<Control>(form, "label_message").Text);
                 }
             }, () => result = gVars.dlgBar.ShowProgress("t", "wait", (int)ProgressBarStyle.Continuous, 400, 0, job, Para(gVars, null)));
 

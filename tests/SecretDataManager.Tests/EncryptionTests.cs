@@ -26,23 +26,13 @@ namespace SecretDataManager.Tests
             return plain;
         }
 
-        /// <summary>The main window of ann (current user, not logged in), shown.</summary>
-        private static SecretDataManagerForm ShownForm()
-        {
-            TestStore.WithUser("ann", "pw");
-            SecretDataManagerForm form = new SecretDataManagerForm();
-            form.Show();
-            Application.DoEvents();
-            return form;
-        }
-
         /// <summary>Opens the file's folder in the list and selects the file there.</summary>
         private static ListView Select(SecretDataManagerForm form, string file)
         {
-            form.fileManger.displayFileList.InitTreeNodeByPath("/\\" + Path.GetDirectoryName(file).Substring(1).Replace('/', '\\'));
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(Path.GetDirectoryName(file)));
             form.fileManger.displayFileList.RefreshContentList(new[] { Path.GetFileName(file) });
             form.fileManger.displayFileList.ClearTreeSelectedItems();
-            return (ListView)form.fileManger.displayFileList.Controls.Find("listView", true)[0];
+            return TestStore.Find<ListView>(form.fileManger.displayFileList, "listView");
         }
 
         private static XmlElement Header(GlobalVars gVars, string plsdm)
@@ -59,7 +49,7 @@ namespace SecretDataManager.Tests
 
         private static void Click(Form dialog, string button)
         {
-            ((Button)dialog.Controls.Find(button, true)[0]).PerformClick();
+            TestStore.Find<Button>(dialog, button).PerformClick();
         }
 
         private static void SwitchToNewUser(GlobalVars gVars, string name)
@@ -71,7 +61,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void EncodeFromTheListBeforeLogInHidesTheContentAndListsTheFileBlue()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string plain = NewPlainFile();
             ListView list = Select(form, plain);
 
@@ -88,7 +78,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void DecodeFromTheListNeedsLogInAndGivesTheFileBackByteForByte()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string plain = NewPlainFile();
             string plsdm = form.globalVars.iou.EncodeDecodeOne(plain, "", "encode", false)[1];
             Select(form, plsdm);
@@ -96,7 +86,7 @@ namespace SecretDataManager.Tests
             Assert.Equal(1, TestStore.AnswerDialogs(null, () => form.fileManger.DecodeContent()));
             Assert.True(File.Exists(plsdm));
 
-            TestStore.AnswerDialogs(d => d.Controls.Find("textBox_input", true)[0].Text = "pw", () => form.globalVars.userManager.Login());
+            TestStore.AnswerDialogs(d => TestStore.Find<Control>(d, "textBox_input").Text = "pw", () => form.globalVars.userManager.Login());
             ListView list = Select(form, plsdm);
             form.fileManger.DecodeContent();
 
@@ -113,13 +103,13 @@ namespace SecretDataManager.Tests
 
             TestStore.AnswerDialogs(d =>
             {
-                d.Controls.Find("textBox_name", true)[0].Text = "Bob";
-                d.Controls.Find("textBox_email", true)[0].Text = "bob@example.org";
+                TestStore.Find<Control>(d, "textBox_name").Text = "Bob";
+                TestStore.Find<Control>(d, "textBox_email").Text = "bob@example.org";
                 Click(d, "button_add");
-                d.Controls.Find("textBox_name", true)[0].Text = "Cleo";
-                d.Controls.Find("textBox_email", true)[0].Text = "cleo@example.org";
+                TestStore.Find<Control>(d, "textBox_name").Text = "Cleo";
+                TestStore.Find<Control>(d, "textBox_email").Text = "cleo@example.org";
                 Click(d, "button_add");
-                ((ListView)d.Controls.Find("listView_comrades", true)[0]).Items[1].Selected = true;
+                TestStore.Find<ListView>(d, "listView_comrades").Items[1].Selected = true;
                 Click(d, "button_delete");
                 Click(d, "button_ok");
             }, () => new DlgComrades(gVars).ShowDialog());
@@ -131,7 +121,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void EncryptToFromTheListWritesTheTickedComradesE_mailsInTheHeader()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             form.globalVars.comradesManager.AddComrade("Bob", "bob@example.org");
             form.globalVars.comradesManager.AddComrade("Cleo", "cleo@example.org");
             string plain = NewPlainFile();
@@ -142,7 +132,7 @@ namespace SecretDataManager.Tests
 
             TestStore.AnswerDialogs(d =>
             {
-                ((ListView)d.Controls.Find("listView_comrades", true)[0]).Items[1].Checked = true;
+                TestStore.Find<ListView>(d, "listView_comrades").Items[1].Checked = true;
                 Click(d, "button_ok");
             }, () => form.fileManger.EncryptToContent());
 

@@ -15,27 +15,6 @@ namespace SecretDataManager.Tests
     {
         private static string Sep = Path.DirectorySeparatorChar.ToString();
 
-        /// <summary>The tree path of a folder under a drive node ("/" under Mono, joined with '\').</summary>
-        private static string TreePath(string absPath)
-        {
-            return "/\\" + absPath.Substring(1).Replace('/', '\\');
-        }
-
-        /// <summary>The main window of a user who is not logged in, shown.</summary>
-        private static SecretDataManagerForm ShownForm()
-        {
-            TestStore.WithUser("ann", "pw");
-            SecretDataManagerForm form = new SecretDataManagerForm();
-            form.Show();
-            Application.DoEvents();
-            return form;
-        }
-
-        private static T Find<T>(Control parent, string name) where T : Control
-        {
-            return (T)parent.Controls.Find(name, true)[0];
-        }
-
         private static void Invoke(object target, string method, params object[] args)
         {
             target.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).Invoke(target, args);
@@ -47,26 +26,6 @@ namespace SecretDataManager.Tests
         /// </summary>
         private static readonly Action<Form> Ok = f => f.DialogResult = DialogResult.OK;
 
-        private static Action<Form> Read(Action<string> text)
-        {
-            return f =>
-            {
-                text(AllText(f));
-                f.DialogResult = DialogResult.OK;
-            };
-        }
-
-        /// <summary>Every text the form shows, to tell which message a dialog gave.</summary>
-        private static string AllText(Control control)
-        {
-            string text = control.Text + "|";
-            foreach (Control child in control.Controls)
-            {
-                text += AllText(child);
-            }
-            return text;
-        }
-
         /// <summary>A folder with a.txt (5 bytes), b.log (2 KB) and a subfolder sub, opened in the list.</summary>
         private static string OpenFolder(SecretDataManagerForm form)
         {
@@ -74,7 +33,7 @@ namespace SecretDataManager.Tests
             File.WriteAllText(Path.Combine(folder, "a.txt"), "12345");
             File.WriteAllBytes(Path.Combine(folder, "b.log"), new byte[2048]);
             Directory.CreateDirectory(Path.Combine(folder, "sub"));
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder));
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder));
             return folder;
         }
 
@@ -87,18 +46,18 @@ namespace SecretDataManager.Tests
 
         private static ListView List(SecretDataManagerForm form)
         {
-            return Find<ListView>(form.fileManger.displayFileList, "listView");
+            return TestStore.Find<ListView>(form.fileManger.displayFileList, "listView");
         }
 
         private static TreeView Tree(SecretDataManagerForm form)
         {
-            return Find<TreeView>(form.fileManger.displayFileList, "treeView");
+            return TestStore.Find<TreeView>(form.fileManger.displayFileList, "treeView");
         }
 
         [Fact]
         public void BrowseShowsTheRootsTheFoldersAndTheFiles()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
 
             TreeView tree = Tree(form);
@@ -106,7 +65,7 @@ namespace SecretDataManager.Tests
             Assert.Equal(form.globalVars.culture.GetCultureText("my_music"), tree.Nodes[3].Text);
             Assert.Single(tree.Nodes.Find("/", false));
             Assert.Equal("sub", tree.SelectedNode.Nodes[0].Text);
-            Assert.Equal(TreePath(folder), form.globalVars.userManager.DefaultPath);
+            Assert.Equal(TestStore.TreePath(folder), form.globalVars.userManager.DefaultPath);
             ListViewItem item = List(form).Items[0];
             Assert.Equal(new string[] { "a.txt", "5 B", "txt", File.GetLastWriteTime(Path.Combine(folder, "a.txt")).ToString("yyyy-MM-dd HH:mm:ss"), "", "ED:ENCODE;" },
                 new string[] { item.Text, item.SubItems[1].Text, item.SubItems[2].Text, item.SubItems[3].Text, item.SubItems[4].Text, item.SubItems[5].Text });
@@ -135,7 +94,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void ViewSortsByTheChosenColumnAndSwitchesMode()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             OpenFolder(form);
 
             form.fileManger.displayFileList.SortDisplayList(1, SortOrder.None);
@@ -151,7 +110,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void RefreshShowsWhatChangedOnDisk()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
             File.WriteAllText(Path.Combine(folder, "c.txt"), "new");
             Directory.CreateDirectory(Path.Combine(folder, "sub2"));
@@ -166,11 +125,11 @@ namespace SecretDataManager.Tests
         [Fact]
         public void NewFolderTakesTheNameOrANumberedOne()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
 
             TestStore.AnswerDialogs(Ok, () => form.fileManger.AddNewFolder());
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder));
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder));
             TestStore.AnswerDialogs(Ok, () => form.fileManger.AddNewFolder());
 
             Assert.True(Directory.Exists(Path.Combine(folder, "NewFolder")));
@@ -182,7 +141,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void CopyAndPasteFilesAndFolders()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
             string target = TestStore.NewFolder();
 
@@ -190,15 +149,15 @@ namespace SecretDataManager.Tests
             form.fileManger.CopyContent();
             form.fileManger.PasteContent();
             Assert.Equal("a(1).txt a.txt b(1).log b.log", Names(List(form)));
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(target));
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(target));
             form.fileManger.displayFileList.ClearTreeSelectedItems();
             form.fileManger.PasteContent();
             Assert.Equal("12345", File.ReadAllText(Path.Combine(target, "a.txt")));
 
             File.WriteAllText(Path.Combine(folder, "sub", "c.txt"), "in sub");
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder));
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder));
             form.fileManger.CopyContent();
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(target));
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(target));
             form.fileManger.PasteContent();
             Assert.Equal("in sub", File.ReadAllText(Path.Combine(target, Path.GetFileName(folder), "sub", "c.txt")));
             Assert.Equal(Path.GetFileName(folder), Tree(form).SelectedNode.Text);
@@ -208,15 +167,15 @@ namespace SecretDataManager.Tests
         [Fact]
         public void PastingWhatIsGoneGivesTheProgramsMessage()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder) + "\\sub");
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder) + "\\sub");
             form.fileManger.CopyContent();
             Directory.Delete(Path.Combine(folder, "sub"));
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder));
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder));
 
             string shown = "";
-            Assert.Equal(1, TestStore.AnswerDialogs(Read(t => shown += t), () => form.fileManger.PasteContent()));
+            Assert.Equal(1, TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () => form.fileManger.PasteContent()));
             Assert.Contains(form.globalVars.culture.GetCultureText("paste_error_info"), shown);
             form.Close();
         }
@@ -228,8 +187,8 @@ namespace SecretDataManager.Tests
             {
                 if (f is CompanyDefault)
                 {
-                    ((displayFileList)((CompanyDefault)f).InfoAreaControl).InitTreeNodeByPath(TreePath(folder));
-                    Find<Button>(f, "button_ok").PerformClick();
+                    ((displayFileList)((CompanyDefault)f).InfoAreaControl).InitTreeNodeByPath(TestStore.TreePath(folder));
+                    TestStore.Find<Button>(f, "button_ok").PerformClick();
                 }
                 else
                 {
@@ -241,7 +200,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void CopyAndMoveToFolder()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
             string target = TestStore.NewFolder();
 
@@ -253,7 +212,7 @@ namespace SecretDataManager.Tests
             Assert.False(File.Exists(Path.Combine(folder, "b.log")));
             Assert.True(File.Exists(Path.Combine(target, "a.txt")) && File.Exists(Path.Combine(target, "b.log")));
 
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder) + "\\sub");
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder) + "\\sub");
             TestStore.AnswerDialogs(PickFolder(target), () => form.fileManger.MoveToFolder());
             Assert.False(Directory.Exists(Path.Combine(folder, "sub")));
             Assert.True(Directory.Exists(Path.Combine(target, "sub")));
@@ -263,7 +222,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void DeleteAndWipeFilesAndFolders()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
             Directory.CreateDirectory(Path.Combine(folder, "sub2"));
             File.WriteAllText(Path.Combine(folder, "sub2", "x.txt"), "x");
@@ -274,9 +233,9 @@ namespace SecretDataManager.Tests
             TestStore.AnswerDialogs(Ok, () => form.fileManger.WipeContent());
             Assert.Equal("", Names(List(form)));
 
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder) + "\\sub");
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder) + "\\sub");
             TestStore.AnswerDialogs(Ok, () => form.fileManger.DeleteContent());
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder) + "\\sub2");
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder) + "\\sub2");
             TestStore.AnswerDialogs(Ok, () => form.fileManger.WipeContent());
             Assert.Empty(Directory.GetFileSystemEntries(folder));
             form.Close();
@@ -285,17 +244,17 @@ namespace SecretDataManager.Tests
         [Fact]
         public void RenameChecksTheNameBeforeMoving()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
             displayFileList display = form.fileManger.displayFileList;
             string shown = "";
 
             SelectFiles(form, "a.txt");
             form.fileManger.RenameContent();
-            TestStore.AnswerDialogs(Read(t => shown += t), () => Invoke(display, "listView_AfterLabelEdit", List(form), new LabelEditEventArgs(0, "b.log")));
+            TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () => Invoke(display, "listView_AfterLabelEdit", List(form), new LabelEditEventArgs(0, "b.log")));
             SelectFiles(form, "a.txt");
             form.fileManger.RenameContent();
-            TestStore.AnswerDialogs(Read(t => shown += t), () => Invoke(display, "listView_AfterLabelEdit", List(form), new LabelEditEventArgs(0, "a.txt.plsdm")));
+            TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () => Invoke(display, "listView_AfterLabelEdit", List(form), new LabelEditEventArgs(0, "a.txt.plsdm")));
             Assert.Contains(form.globalVars.culture.GetCultureText("rename_duplicated_error"), shown);
             Assert.Contains(form.globalVars.culture.GetCultureText("cannot_rename_plsdm_error"), shown);
             Assert.True(File.Exists(Path.Combine(folder, "a.txt")));
@@ -305,7 +264,7 @@ namespace SecretDataManager.Tests
             Invoke(display, "listView_AfterLabelEdit", List(form), new LabelEditEventArgs(0, "c.txt"));
             Assert.True(File.Exists(Path.Combine(folder, "c.txt")));
 
-            display.InitTreeNodeByPath(TreePath(folder) + "\\sub");
+            display.InitTreeNodeByPath(TestStore.TreePath(folder) + "\\sub");
             form.fileManger.RenameContent();
             Invoke(display, "treeView_AfterLabelEdit", Tree(form), new NodeLabelEditEventArgs(Tree(form).SelectedNode, "docs"));
             Assert.True(Directory.Exists(Path.Combine(folder, "docs")));
@@ -315,7 +274,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void SelectAllAndInvertSelection()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             OpenFolder(form);
             SelectFiles(form, "a.txt");
 
@@ -329,18 +288,18 @@ namespace SecretDataManager.Tests
         [Fact]
         public void PropertiesShowTheFileAndTheFolder()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
             string shown = "";
 
             SelectFiles(form, "b.log");
-            TestStore.AnswerDialogs(Read(t => shown += t), () => form.fileManger.PropertiesFileFolder());
+            TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () => form.fileManger.PropertiesFileFolder());
             Assert.Contains("|b.log|", shown);
             Assert.Contains("|2048 B|", shown);
 
             File.WriteAllText(Path.Combine(folder, "sub", "c.txt"), "123");
-            form.fileManger.displayFileList.InitTreeNodeByPath(TreePath(folder));
-            TestStore.AnswerDialogs(Read(t => shown += t), () => form.fileManger.PropertiesFileFolder());
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder));
+            TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () => form.fileManger.PropertiesFileFolder());
             Assert.Contains("|2056 B|", shown);
             Assert.Contains("|1 " + form.globalVars.culture.GetCultureText("folders") + " 3 " + form.globalVars.culture.GetCultureText("files") + "|", shown);
             form.Close();
@@ -349,14 +308,14 @@ namespace SecretDataManager.Tests
         [Fact]
         public void FilePickerPropertiesShowTheFile()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
-            displayFileList picker = new displayFileList(form, 6, TreePath(folder));
-            TreeView pickerTree = Find<TreeView>(picker, "treeView");
+            displayFileList picker = new displayFileList(form, 6, TestStore.TreePath(folder));
+            TreeView pickerTree = TestStore.Find<TreeView>(picker, "treeView");
             pickerTree.SelectedNode = pickerTree.SelectedNode.Nodes.Find("plsdm_file_flag_a.txt", false)[0];
             string shown = "";
 
-            TestStore.AnswerDialogs(Read(t => shown += t), () => picker.PropertiesTree());
+            TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () => picker.PropertiesTree());
 
             Assert.Contains("|a.txt|", shown);
             Assert.Contains("|5 B|", shown);
@@ -366,15 +325,15 @@ namespace SecretDataManager.Tests
         [Fact]
         public void SearchListsTheMatchingFiles()
         {
-            SecretDataManagerForm form = ShownForm();
+            SecretDataManagerForm form = TestStore.ShownForm();
             string folder = OpenFolder(form);
             searchFiles search = form.fileManger.searchFiles;
 
-            Find<TextBox>(search, "textBox_lookIn").Text = folder;
-            Find<TextBox>(search, "textBox_searchCriteria").Text = "*.txt";
+            TestStore.Find<TextBox>(search, "textBox_lookIn").Text = folder;
+            TestStore.Find<TextBox>(search, "textBox_searchCriteria").Text = "*.txt";
             Invoke(search, "button_search_Click", null, null);
 
-            Assert.Equal("a.txt", Names(Find<ListView>(search, "listView")));
+            Assert.Equal("a.txt", Names(TestStore.Find<ListView>(search, "listView")));
             Assert.Equal(folder, form.globalVars.iou.TransToPureFilePath(form.globalVars.userManager.DefaultPathSearch));
             form.Close();
         }
@@ -388,17 +347,17 @@ namespace SecretDataManager.Tests
 
             Assert.Equal(desktop + Sep + "Docs" + Sep, gVars.iou.GetRootDir(gVars.culture.GetCultureText("desktop") + "\\Docs").FullName);
             Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.MyMusic) + Sep, gVars.iou.GetRootDir(gVars.culture.GetCultureText("my_music")).FullName);
-            Assert.Equal(folder + Sep, gVars.iou.GetRootDir(TreePath(folder)).FullName);
+            Assert.Equal(folder + Sep, gVars.iou.GetRootDir(TestStore.TreePath(folder)).FullName);
             // The search pane turns "/" into "\" and adds one at the end.
             Assert.Equal(folder + Sep, gVars.iou.GetRootDir(folder.Replace('/', '\\') + "\\").FullName);
-            Assert.Equal(folder + Sep + "a.txt", gVars.iou.GetFileInfo(TreePath(folder) + "\\a.txt").FullName);
+            Assert.Equal(folder + Sep + "a.txt", gVars.iou.GetFileInfo(TestStore.TreePath(folder) + "\\a.txt").FullName);
             // A name that merely starts like a root text is no root.
             Assert.Equal(gVars.culture.GetCultureText("desktop") + "2" + Sep + "x", gVars.iou.TransToAbsFilePath(gVars.culture.GetCultureText("desktop") + "2\\x"));
 
-            string pure = gVars.iou.TransToPureFilePath(TreePath(folder) + "\\a.txt");
+            string pure = gVars.iou.TransToPureFilePath(TestStore.TreePath(folder) + "\\a.txt");
             Assert.Equal(folder + Sep + "a.txt", pure);
             Assert.Equal(pure, gVars.iou.TransToPureFilePath(gVars.iou.TransToAbsFilePath(pure)));
-            Assert.Equal(folder, gVars.iou.TransToPureFilePath(gVars.iou.GetRootDir(TreePath(folder)).FullName));
+            Assert.Equal(folder, gVars.iou.TransToPureFilePath(gVars.iou.GetRootDir(TestStore.TreePath(folder)).FullName));
         }
 
         private static ListView SortedList(out ListViewSorter sorter)
@@ -512,13 +471,13 @@ namespace SecretDataManager.Tests
             string target = TestStore.NewFolder();
             File.WriteAllText(Path.Combine(folder, "a.txt"), "one");
 
-            Assert.Equal(new string[] { "ok", "a(1).txt" }, gVars.iou.CopyFileForPaste(TreePath(folder), "a.txt", TreePath(folder)));
+            Assert.Equal(new string[] { "ok", "a(1).txt" }, gVars.iou.CopyFileForPaste(TestStore.TreePath(folder), "a.txt", TestStore.TreePath(folder)));
             Assert.Equal("one", File.ReadAllText(Path.Combine(folder, "a(1).txt")));
-            Assert.Equal("error", gVars.iou.CopyFileForPaste(TreePath(folder), "none.txt", TreePath(target))[0]);
+            Assert.Equal("error", gVars.iou.CopyFileForPaste(TestStore.TreePath(folder), "none.txt", TestStore.TreePath(target))[0]);
 
-            Assert.Equal(new string[] { "ok", "a.txt" }, gVars.iou.CopyMoveOne(TreePath(target), Path.Combine(folder, "a.txt"), "move"));
+            Assert.Equal(new string[] { "ok", "a.txt" }, gVars.iou.CopyMoveOne(TestStore.TreePath(target), Path.Combine(folder, "a.txt"), "move"));
             Assert.False(File.Exists(Path.Combine(folder, "a.txt")));
-            Assert.Equal(new string[] { "ok", "a(1).txt" }, gVars.iou.CopyMoveOne(TreePath(target), Path.Combine(folder, "a(1).txt"), "copy"));
+            Assert.Equal(new string[] { "ok", "a(1).txt" }, gVars.iou.CopyMoveOne(TestStore.TreePath(target), Path.Combine(folder, "a(1).txt"), "copy"));
             Assert.True(File.Exists(Path.Combine(folder, "a(1).txt")));
 
             string parent = Path.GetDirectoryName(folder);

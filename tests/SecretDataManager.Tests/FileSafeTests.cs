@@ -11,24 +11,15 @@ namespace SecretDataManager.Tests
     [Collection("Store")]
     public class FileSafeTests
     {
-        /// <summary>The tree path of a folder under a drive node ("/" under Mono, joined with '\').</summary>
-        private static string TreePath(string absPath)
-        {
-            return "/\\" + absPath.Substring(1).Replace('/', '\\');
-        }
-
         /// <summary>Types the answer into an asking dialog's text box, then OK.</summary>
         private static Action<Form> Typing(string text)
         {
             return form =>
             {
-                foreach (Control c in AllControls(form))
+                TextBox input = TestStore.Find<TextBox>(form, t => !t.ReadOnly);
+                if (input != null)
                 {
-                    if (c is TextBox && !((TextBox)c).ReadOnly)
-                    {
-                        c.Text = text;
-                        break;
-                    }
+                    input.Text = text;
                 }
                 ClickOk(form);
             };
@@ -37,26 +28,13 @@ namespace SecretDataManager.Tests
         /// <summary>Clicks the dialog's OK button (a reused dialog keeps its last DialogResult).</summary>
         private static void ClickOk(Form form)
         {
-            foreach (Control c in AllControls(form))
+            Button ok = TestStore.Find<Button>(form, b => b.DialogResult == DialogResult.OK);
+            if (ok != null)
             {
-                if (c is Button && ((Button)c).DialogResult == DialogResult.OK)
-                {
-                    ((Button)c).PerformClick();
-                    return;
-                }
+                ok.PerformClick();
+                return;
             }
             form.DialogResult = DialogResult.OK;
-        }
-
-        private static Control[] AllControls(Control parent)
-        {
-            System.Collections.Generic.List<Control> all = new System.Collections.Generic.List<Control>();
-            foreach (Control c in parent.Controls)
-            {
-                all.Add(c);
-                all.AddRange(AllControls(c));
-            }
-            return all.ToArray();
         }
 
         private static XmlElement Folder(GlobalVars gVars, string name)
@@ -85,7 +63,7 @@ namespace SecretDataManager.Tests
 
         private static string Paste(GlobalVars gVars, string plain, string safeFolder)
         {
-            string[] res = gVars.iou.CopyFileForPasteToFileSafe(TreePath(Path.GetDirectoryName(plain)), Path.GetFileName(plain),
+            string[] res = gVars.iou.CopyFileForPasteToFileSafe(TestStore.TreePath(Path.GetDirectoryName(plain)), Path.GetFileName(plain),
                 gVars.culture.GetCultureText("file_safe") + "\\" + safeFolder);
             Assert.Equal("ok", res[0]);
             return Path.Combine(gVars.fileSafeManager.GetSafeLocationUserRoot(), safeFolder, res[1]);
@@ -234,7 +212,7 @@ namespace SecretDataManager.Tests
             TestStore.AnswerDialogs(form =>
             {
                 shown.Add(form.GetType().Name);
-                foreach (Control c in AllControls(form))
+                foreach (Control c in TestStore.AllControls(form))
                 {
                     if (c is ListView)
                     {

@@ -14,12 +14,6 @@ namespace SecretDataManager.Tests
     [Collection("Store")]
     public class HideObjectsTests
     {
-        /// <summary>The tree path of a folder under a drive node ("/" under Mono, joined with '\').</summary>
-        private static string TreePath(string absPath)
-        {
-            return "/\\" + absPath.Substring(1).Replace('/', '\\');
-        }
-
         private static byte[] RandomBytes(int length, int seed)
         {
             byte[] bytes = new byte[length];
@@ -29,37 +23,13 @@ namespace SecretDataManager.Tests
 
         private static void LogIn(GlobalVars gVars)
         {
-            TestStore.AnswerDialogs(d => d.Controls.Find("textBox_input", true)[0].Text = "pw", () => gVars.userManager.Login());
+            TestStore.AnswerDialogs(d => TestStore.Find<Control>(d, "textBox_input").Text = "pw", () => gVars.userManager.Login());
             Assert.True(gVars.userManager.beLogined);
         }
 
         private static XmlNodeList HiddenRecords(GlobalVars gVars)
         {
             return gVars.userManager.GetCurrentHideNameFiles().SelectNodes("hide_name_obj[@hidden_time!='']");
-        }
-
-        /// <summary>Every text the form shows, to tell which message a dialog gave.</summary>
-        private static string AllText(Control control)
-        {
-            string text = control.Text + "|";
-            foreach (Control child in control.Controls)
-            {
-                text += AllText(child);
-            }
-            return text;
-        }
-
-        /// <summary>
-        /// Reads a dialog and closes it with OK; set here, as the dialogs in gVars are shown again
-        /// and Mono keeps their last DialogResult.
-        /// </summary>
-        private static Action<Form> Read(Action<string> text)
-        {
-            return f =>
-            {
-                text(AllText(f));
-                f.DialogResult = DialogResult.OK;
-            };
         }
 
         [Fact]
@@ -73,8 +43,8 @@ namespace SecretDataManager.Tests
             Directory.CreateDirectory(Path.Combine(folder, "sub", "deep"));
             File.WriteAllText(Path.Combine(folder, "sub", "deep", "c.txt"), "in the folder");
 
-            new HideNameHelper(gVars, TreePath(folder), new List<string>() { "a.bin" }).HideNameObj();   // list
-            new HideNameHelper(gVars, TreePath(folder) + "\\sub", (List<string>)null).HideNameObj();    // tree
+            new HideNameHelper(gVars, TestStore.TreePath(folder), new List<string>() { "a.bin" }).HideNameObj();   // list
+            new HideNameHelper(gVars, TestStore.TreePath(folder) + "\\sub", (List<string>)null).HideNameObj();    // tree
 
             Assert.Empty(Directory.GetFileSystemEntries(folder));
             GlobalVars restarted = new GlobalVars();
@@ -112,8 +82,8 @@ namespace SecretDataManager.Tests
             HideInFileHelper hifHelper = new HideInFileHelper(gVars);
 
             // As the list's "hide_in_file": the picked host's pure path, the source's full path.
-            string hostPure = gVars.iou.TransToPureFilePath(TreePath(host));
-            Assert.Equal("", hifHelper.HideOneFileToHost(gVars.iou.GetRootDir(TreePath(folder)).FullName + "first.doc", hostPure));
+            string hostPure = gVars.iou.TransToPureFilePath(TestStore.TreePath(host));
+            Assert.Equal("", hifHelper.HideOneFileToHost(gVars.iou.GetRootDir(TestStore.TreePath(folder)).FullName + "first.doc", hostPure));
             Assert.Equal("", hifHelper.HideOneFileToHost(Path.Combine(folder, "second.doc"), hostPure));
 
             Assert.False(File.Exists(Path.Combine(folder, "first.doc")));
@@ -138,10 +108,7 @@ namespace SecretDataManager.Tests
         [Fact]
         public void TheManagerListsHiddenObjectsAndHostsAndRestoresOne()
         {
-            TestStore.WithUser("ann", "pw");
-            SecretDataManagerForm form = new SecretDataManagerForm();
-            form.Show();
-            Application.DoEvents();
+            SecretDataManagerForm form = TestStore.ShownForm();
             GlobalVars gVars = form.globalVars;
             string folder = TestStore.NewFolder();
             File.WriteAllText(Path.Combine(folder, "a.txt"), "hidden name");
@@ -155,9 +122,9 @@ namespace SecretDataManager.Tests
             shownManager.Controls.Add(manager);
             shownManager.Show();
             Application.DoEvents();
-            ListView objects = (ListView)manager.Controls.Find("listView_objects", true)[0];
-            ListView hosts = (ListView)manager.Controls.Find("listView_hosts", true)[0];
-            ListView files = (ListView)manager.Controls.Find("listView_files", true)[0];
+            ListView objects = TestStore.Find<ListView>(manager, "listView_objects");
+            ListView hosts = TestStore.Find<ListView>(manager, "listView_hosts");
+            ListView files = TestStore.Find<ListView>(manager, "listView_files");
             Assert.Equal(new string[] { "a.txt", folder }, new string[] { objects.Items[0].Text, objects.Items[0].SubItems[1].Text });
             Assert.Equal(new string[] { Path.Combine(folder, "tool.exe"), "1" }, new string[] { hosts.Items[0].Text, hosts.Items[0].SubItems[1].Text });
             Assert.Equal("b.txt", files.Items[0].Text);
@@ -188,7 +155,7 @@ namespace SecretDataManager.Tests
             // A host that already holds files cannot itself go into another host.
             byte[] hostBytes = File.ReadAllBytes(Path.Combine(folder, "host.exe"));
             string shown = "";
-            TestStore.AnswerDialogs(Read(t => shown += t), () =>
+            TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () =>
                 Assert.NotEqual("", hifHelper.HideOneFileToHost(Path.Combine(folder, "host.exe"), Path.Combine(folder, "other.exe"))));
             Assert.Contains(gVars.culture.GetCultureText("hide_in_file_host_error"), shown);
             Assert.Equal(hostBytes, File.ReadAllBytes(Path.Combine(folder, "host.exe")));
@@ -201,7 +168,7 @@ namespace SecretDataManager.Tests
             string inSafe = Path.Combine(safeDir, "s.txt");
             File.WriteAllText(inSafe, "safe");
             shown = "";
-            TestStore.AnswerDialogs(Read(t => shown += t), () =>
+            TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () =>
             {
                 new HideNameHelper(gVars, safeDir, new List<string>() { "s.txt" }).HideNameObj();
                 Assert.NotEqual("", hifHelper.HideOneFileToHost(inSafe, Path.Combine(folder, "other.exe")));

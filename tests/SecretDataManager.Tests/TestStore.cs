@@ -91,5 +91,74 @@ namespace SecretDataManager.Tests
             }
             return count;
         }
+
+        /// <summary>The tree path of a folder under a drive node ("/" under Mono, joined with '\').</summary>
+        public static string TreePath(string absPath)
+        {
+            return "/\\" + absPath.Substring(1).Replace('/', '\\');
+        }
+
+        /// <summary>The main window of ann (current user, not logged in), shown.</summary>
+        public static SecretDataManagerForm ShownForm()
+        {
+            WithUser("ann", "pw");
+            SecretDataManagerForm form = new SecretDataManagerForm();
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        /// <summary>Every text the form shows, to tell which message a dialog gave.</summary>
+        public static string AllText(Control control)
+        {
+            string text = control.Text + "|";
+            foreach (Control child in control.Controls)
+            {
+                text += AllText(child);
+            }
+            return text;
+        }
+
+        /// <summary>Reads a dialog's texts (AllText) and closes it with OK; set here, as Mono keeps a reshown dialog's last DialogResult.</summary>
+        public static Action<Form> Read(Action<string> text)
+        {
+            return f =>
+            {
+                text(AllText(f));
+                f.DialogResult = DialogResult.OK;
+            };
+        }
+
+        /// <summary>The control named name anywhere under parent (Controls.Find, searching all children), as a T.</summary>
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>The first T under root (depth first, a control before its children) that matches; null if none.</summary>
+        public static T Find<T>(Control root, Func<T, bool> match) where T : Control
+        {
+            foreach (Control child in root.Controls)
+            {
+                T found = (child as T != null && match((T)child)) ? (T)child : Find<T>(child, match);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Every control under parent, depth first, a control before its children.</summary>
+        public static Control[] AllControls(Control parent)
+        {
+            System.Collections.Generic.List<Control> all = new System.Collections.Generic.List<Control>();
+            foreach (Control c in parent.Controls)
+            {
+                all.Add(c);
+                all.AddRange(AllControls(c));
+            }
+            return all.ToArray();
+        }
     }
 }

@@ -18,28 +18,15 @@ namespace SecretDataManager.Tests
     {
         // ---- helpers: find a dialog's controls and answer it ----
 
-        private static T Find<T>(Control root, Func<T, bool> match) where T : Control
-        {
-            foreach (Control child in root.Controls)
-            {
-                T found = (child as T != null && match((T)child)) ? (T)child : Find<T>(child, match);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
         private static T Named<T>(Form form, string name) where T : Control
         {
-            return Find<T>(form, c => c.Name == name);
+            return TestStore.Find<T>(form, c => c.Name == name);
         }
 
         // Clicks the dialog's button with this caption (OK / Cancel / Close).
         private static void Click(Form form, string caption)
         {
-            Button button = Find<Button>(form, b => b.Text == caption);
+            Button button = TestStore.Find<Button>(form, b => b.Text == caption);
             if (button != null)
             {
                 button.PerformClick();
@@ -53,7 +40,7 @@ namespace SecretDataManager.Tests
         // Types into the dialog's first text box, then OK.
         private static void Type(Form form, string text)
         {
-            TextBox input = Find<TextBox>(form, t => !t.ReadOnly);
+            TextBox input = TestStore.Find<TextBox>(form, t => !t.ReadOnly);
             if (input != null)
             {
                 input.Text = text;
