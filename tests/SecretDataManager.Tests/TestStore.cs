@@ -72,8 +72,6 @@ namespace SecretDataManager.Tests
                         if (form.Modal && form.Visible)
                         {
                             count++;
-                            // Mono keeps the result of the form's last showing.
-                            form.DialogResult = DialogResult.None;
                             if (answer != null)
                             {
                                 answer(form);
@@ -119,7 +117,7 @@ namespace SecretDataManager.Tests
             return text;
         }
 
-        /// <summary>Reads a dialog's texts (AllText) and closes it with OK; set here, as Mono keeps a reshown dialog's last DialogResult.</summary>
+        /// <summary>Reads a dialog's texts (AllText) and closes it with OK.</summary>
         public static Action<Form> Read(Action<string> text)
         {
             return f =>
