@@ -145,7 +145,7 @@ namespace FormsLibrary
             // CompanyDefault
             // 
             this.AcceptButton = this.button_ok;
-            this.ClientSize = new System.Drawing.Size(480, 360);
+            this.ClientSize = new System.Drawing.Size(720, 360);
             this.Controls.Add(this.panel_info);
             this.Controls.Add(this.panel_line);
             this.Controls.Add(this.panel_header);

@@ -183,7 +183,7 @@ namespace FormsLibrary
                     }
                 }
             }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            catch
             {
                 this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("safe_file_error_title"), this.gVars.culture.GetCultureText("file_safe_move_error") + "\r\n\r\n" + newLocation, "warning");
                 return;
@@ -361,7 +361,7 @@ namespace FormsLibrary
             {
                 Directory.CreateDirectory(Path.Combine(this.GetSafeLocationUserRoot(), folderNewName));
             }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            catch
             {
                 this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("new_folder_name"), this.gVars.culture.GetCultureText("folder_is_not_available"), "warning");
                 return "";
@@ -432,7 +432,7 @@ namespace FormsLibrary
                     Directory.Move(oldArchiveDir, Path.Combine(this.GetSafeLocationUserRootArchive(), newName));
                 }
             }
-            catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+            catch
             {
                 this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("rename_error_title_dir"), this.gVars.culture.GetCultureText("rename_error"), "warning");
                 return "";
@@ -521,7 +521,7 @@ namespace FormsLibrary
                     fi.Delete();
                     RemoveFileRecord(folder, fi.Name);
                 }
-                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                catch
                 {
                     this.gVars.dlgMsgList.AddItemToList(this.GetTreePath(folder, fi.Name), "file");
                     hasRep = false;
@@ -709,7 +709,7 @@ namespace FormsLibrary
                         Directory.Delete(dir, true);
                     }
                 }
-                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                catch
                 {
                 }
                 if (Directory.Exists(dir))

@@ -109,7 +109,7 @@ namespace FormsLibrary
             }
             catch (Exception ex)
             {
-                gVars.dlgMsg.ShowMsg(gVars.culture.GetCultureText("secret_data_manager"), gVars.culture.GetCultureText("hide_name_error_title"), target + "\n" + ex.Message, "warning");
+                gVars.dlgMsg.ShowMsg(gVars.culture.GetCultureText("secret_data_manager"), gVars.culture.GetCultureText("hide_name_restore_error_title"), target + "\n" + ex.Message, "warning");
                 return;
             }
             gVars.userManager.UpdateTimeForHideName(objId, "", storage);

@@ -230,6 +230,7 @@ namespace SecretDataManager
             // 
             // fileSafeGeneral
             // 
+            this.fileSafeGeneral.Dock = System.Windows.Forms.DockStyle.Fill;
             this.fileSafeGeneral.Location = new System.Drawing.Point(-1, 0);
             this.fileSafeGeneral.Name = "fileSafeGeneral";
             this.fileSafeGeneral.Size = new System.Drawing.Size(662, 401);
@@ -409,13 +410,13 @@ namespace SecretDataManager
             // only on "ok" with a non-empty path.
             if (dlg.result[0] != null && dlg.result[0].Equals("ok") && !String.IsNullOrEmpty(dlg.result[1])){
                 string newLocation = dlg.result[1];
-                // A plain substring test. If the chosen path plus a trailing backslash contains
-                // the current location, the path is refused. For example, current C:\Safe and
-                // chosen C:\Safe\Sub is refused.
-                if ((newLocation + @"\").Contains(this.textBox_location.Text.Trim())) {
+                string rootDir = this.caller.globalVars.iou.GetRootDir(newLocation).FullName;
+                // A plain substring test. If the chosen folder's file-system path plus a trailing
+                // backslash contains the current location, the path is refused. For example,
+                // current C:\Safe and chosen C:\Safe\Sub is refused.
+                if ((rootDir + @"\").Contains(this.textBox_location.Text.Trim())) {
                     this.caller.globalVars.dlgMsg.ShowMsg(this.caller.globalVars.culture.GetCultureText("secret_data_manager"), this.caller.globalVars.culture.GetCultureText("safe_file_error_title"), this.caller.globalVars.culture.GetCultureText("cannot_change_safe_file_same_folder"), "info");
                 } else {
-                    string rootDir = this.caller.globalVars.iou.GetRootDir(newLocation).FullName;
                     this.caller.globalVars.fileSafeManager.ChangeSafeLocation(rootDir);
                     // Read back from the manager, so the box shows the stored location rather than
                     // the chosen path.

@@ -98,7 +98,7 @@ namespace SecretDataManager
             // 
             // comboBox_storage
             // 
-            this.comboBox_storage.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right)));
+            this.comboBox_storage.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.comboBox_storage.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBox_storage.FormattingEnabled = true;
             this.comboBox_storage.Location = new System.Drawing.Point(122, 9);
@@ -109,7 +109,7 @@ namespace SecretDataManager
             // 
             // linkLabel_change
             // 
-            this.linkLabel_change.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.linkLabel_change.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.linkLabel_change.AutoSize = true;
             this.linkLabel_change.Location = new System.Drawing.Point(602, 12);
             this.linkLabel_change.Name = "linkLabel_change";

@@ -257,11 +257,12 @@ namespace SecretDataManager {
 			caller.fileManger.ClearDisplaySelected();
 	
 			if (e.Button == MouseButtons.Right) {
-				// Menu items are enabled for the current selection before the strip is attached.
-				// It is detached again on close, so it never opens with stale states.
+				// Menu items are enabled for the current selection before the strip is attached
+				// and shown. It is detached again on close, so it never opens with stale states.
 				contextMenuList.AdjustEnableMenuList(GetSelectedFiles());
 				
 				listView.ContextMenuStrip = contextMenuStrip_list;
+				contextMenuStrip_list.Show(listView, e.Location);
 			}
 		}
 

@@ -1594,12 +1594,20 @@ namespace SecretDataManager
 
         private void toolStripMenuItem_settings_userprofile_delete_Click(object sender, EventArgs e)
         {
+            string userId = globalVars.userManager.GetCurrentValue("user_id");
             globalVars.userManager.DeleteUser();
+            // Another user is now current: list that user's default folder (nothing when it is not
+            // there) and select it in the tree, as at the start.
+            if (!userId.Equals(globalVars.userManager.GetCurrentValue("user_id")))
+            {
+                fileManger.displayFileList.ShowFileItems(globalVars.userManager.DefaultPath);
+                fileManger.displayFileList.InitTreeNodeByPath(globalVars.userManager.DefaultPath);
+            }
         }
 
         private void toolStripMenuItem_settings_userprofile_change_Click(object sender, EventArgs e)
         {
-            UsersMeun.Show(globalVars);
+            UsersMeun.Show(this);
         }
 
         /// <summary>

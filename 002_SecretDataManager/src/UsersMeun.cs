@@ -7,11 +7,13 @@ namespace SecretDataManager
 {
     /// <summary>
     /// The user list of Settings > Users > Change: one entry per user whose product is "4",
-    /// the current one checked; picking one changes the current user.
+    /// the current one checked; picking one changes the current user and shows that user's
+    /// default folder.
     /// </summary>
     public class UsersMeun
     {
         private GlobalVars gVars;
+        private SecretDataManagerForm caller;
 
         // The Change item last filled; while it holds the users, its own drop-down is the pick.
         private static ToolStripMenuItem filledChangeItem;
@@ -20,28 +22,30 @@ namespace SecretDataManager
         public UsersMeun(ToolStripMenuItem changeItem, SecretDataManagerForm caller)
         {
             this.gVars = caller.globalVars;
+            this.caller = caller;
             filledChangeItem = changeItem;
             changeItem.DropDownItems.Clear();
             this.AddUserItems(changeItem.DropDownItems);
         }
 
-        private UsersMeun(GlobalVars _gVars)
+        private UsersMeun(SecretDataManagerForm caller)
         {
-            this.gVars = _gVars;
+            this.gVars = caller.globalVars;
+            this.caller = caller;
         }
 
         /// <summary>
         /// Shows the users as a pop-up menu at the mouse, to pick one the same way; not when the
         /// Change item's drop-down already lists them.
         /// </summary>
-        public static void Show(GlobalVars gVars)
+        public static void Show(SecretDataManagerForm caller)
         {
             if (filledChangeItem != null && !filledChangeItem.IsDisposed && filledChangeItem.HasDropDownItems)
             {
                 return;
             }
             ContextMenuStrip contextMenuStrip_users = new ContextMenuStrip();
-            (new UsersMeun(gVars)).AddUserItems(contextMenuStrip_users.Items);
+            (new UsersMeun(caller)).AddUserItems(contextMenuStrip_users.Items);
             contextMenuStrip_users.Closed += delegate { contextMenuStrip_users.BeginInvoke((MethodInvoker)contextMenuStrip_users.Dispose); };
             contextMenuStrip_users.Show(Cursor.Position);
         }
@@ -66,7 +70,15 @@ namespace SecretDataManager
 
         private void UserItem_Click(object sender, EventArgs e)
         {
-            this.gVars.userManager.ChangeUser((string)((ToolStripMenuItem)sender).Tag);
+            string userId = (string)((ToolStripMenuItem)sender).Tag;
+            this.gVars.userManager.ChangeUser(userId);
+            // The main window lists the now current user's default folder (nothing when it is not
+            // there) and selects it in the tree, as at the start.
+            if (userId.Equals(this.gVars.userManager.GetCurrentValue("user_id")))
+            {
+                this.caller.fileManger.displayFileList.ShowFileItems(this.gVars.userManager.DefaultPath);
+                this.caller.fileManger.displayFileList.InitTreeNodeByPath(this.gVars.userManager.DefaultPath);
+            }
         }
     }
 }

@@ -38,6 +38,9 @@ namespace SecretDataManager
             this.caller = _caller;
             this.callType = callType;
             InitializeComponent();
+            // The File column takes the grid's free width. It is set once the other columns have
+            // their widths, as the fill is not worked out again when they change.
+            this.column_file.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 
             this.column_file.HeaderText = caller.globalVars.culture.GetCultureText("file");
             this.column_status.HeaderText = caller.globalVars.culture.GetCultureText("status");
@@ -95,7 +98,7 @@ namespace SecretDataManager
             this.dataGridView_files.Name = "dataGridView_files";
             this.dataGridView_files.RowHeadersVisible = false;
             this.dataGridView_files.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.dataGridView_files.Size = new System.Drawing.Size(480, 217);
+            this.dataGridView_files.Size = new System.Drawing.Size(720, 217);
             this.dataGridView_files.TabIndex = 0;
             this.dataGridView_files.CurrentCellDirtyStateChanged += new EventHandler(this.dataGridView_files_CurrentCellDirtyStateChanged);
             this.dataGridView_files.CellValueChanged += new DataGridViewCellEventHandler(this.dataGridView_files_CellValueChanged);
@@ -144,7 +147,7 @@ namespace SecretDataManager
             this.flowLayoutPanel_buttons.Dock = DockStyle.Bottom;
             this.flowLayoutPanel_buttons.Location = new System.Drawing.Point(0, 217);
             this.flowLayoutPanel_buttons.Name = "flowLayoutPanel_buttons";
-            this.flowLayoutPanel_buttons.Size = new System.Drawing.Size(480, 34);
+            this.flowLayoutPanel_buttons.Size = new System.Drawing.Size(720, 34);
             this.flowLayoutPanel_buttons.TabIndex = 1;
             // 
             // button_add
@@ -192,7 +195,7 @@ namespace SecretDataManager
             this.Controls.Add(this.dataGridView_files);
             this.Controls.Add(this.flowLayoutPanel_buttons);
             this.Name = "bookmarks";
-            this.Size = new System.Drawing.Size(480, 251);
+            this.Size = new System.Drawing.Size(720, 251);
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView_files)).EndInit();
             this.flowLayoutPanel_buttons.ResumeLayout(false);
             this.ResumeLayout(false);

@@ -795,9 +795,10 @@ namespace SecretDataManager
                 treeView.SelectedNode = e.Node;
                 this.contextMenuTree.AdjustEnableMenuTree(this.GetSelectedFolder());
 
-                // The menu is attached only for this right-click and detached when it closes, so
-                // other clicks show no menu.
+                // The menu is attached and shown only for this right-click and detached when it
+                // closes, so other clicks show no menu.
                 this.treeView.ContextMenuStrip = this.contextMenuStrip_tree;
+                this.contextMenuStrip_tree.Show(this.treeView, e.Location);
             }
         }
 
@@ -828,6 +829,7 @@ namespace SecretDataManager
                 this.contextMenuList.AdjustEnableMenuList(this.GetSelectedFiles());
 
                 this.listView.ContextMenuStrip = this.contextMenuStrip_list;
+                this.contextMenuStrip_list.Show(this.listView, e.Location);
             }
         }
 

@@ -7,8 +7,9 @@ using Xunit;
 namespace SecretDataManager.Tests
 {
     /// <summary>
-    /// Issue 3: the tree path mapping, the list sorter, and the copy and wipe helpers the file jobs
-    /// rest on.
+    /// Browsing and managing files from the main window (list, tree, new folder, copy, move,
+    /// delete, wipe, rename, properties, search), and the tree path mapping, the list sorter and
+    /// the copy and wipe helpers these jobs rest on.
     /// </summary>
     [Collection("Store")]
     public class FileJobsTests
@@ -180,23 +181,6 @@ namespace SecretDataManager.Tests
             form.Close();
         }
 
-        /// <summary>Picks the folder in the DlgFolder picker and presses its OK button.</summary>
-        private static Action<Form> PickFolder(string folder)
-        {
-            return f =>
-            {
-                if (f is CompanyDefault)
-                {
-                    ((displayFileList)((CompanyDefault)f).InfoAreaControl).InitTreeNodeByPath(TestStore.TreePath(folder));
-                    TestStore.Find<Button>(f, "button_ok").PerformClick();
-                }
-                else
-                {
-                    f.DialogResult = DialogResult.OK;
-                }
-            };
-        }
-
         [Fact]
         public void CopyAndMoveToFolder()
         {
@@ -205,15 +189,15 @@ namespace SecretDataManager.Tests
             string target = TestStore.NewFolder();
 
             SelectFiles(form, "a.txt");
-            TestStore.AnswerDialogs(PickFolder(target), () => form.fileManger.CopyToFolder());
+            TestStore.AnswerDialogs(TestStore.PickFolder(target), () => form.fileManger.CopyToFolder());
             SelectFiles(form, "b.log");
-            TestStore.AnswerDialogs(PickFolder(target), () => form.fileManger.MoveToFolder());
+            TestStore.AnswerDialogs(TestStore.PickFolder(target), () => form.fileManger.MoveToFolder());
             Assert.True(File.Exists(Path.Combine(folder, "a.txt")));
             Assert.False(File.Exists(Path.Combine(folder, "b.log")));
             Assert.True(File.Exists(Path.Combine(target, "a.txt")) && File.Exists(Path.Combine(target, "b.log")));
 
             form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(folder) + "\\sub");
-            TestStore.AnswerDialogs(PickFolder(target), () => form.fileManger.MoveToFolder());
+            TestStore.AnswerDialogs(TestStore.PickFolder(target), () => form.fileManger.MoveToFolder());
             Assert.False(Directory.Exists(Path.Combine(folder, "sub")));
             Assert.True(Directory.Exists(Path.Combine(target, "sub")));
             form.Close();

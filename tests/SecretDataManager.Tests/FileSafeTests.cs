@@ -7,7 +7,7 @@ using Xunit;
 
 namespace SecretDataManager.Tests
 {
-    /// <summary>Issue 7: the file safe.</summary>
+    /// <summary>The file safe: its folders, pasting in and archiving, archive depth, verifying and its location.</summary>
     [Collection("Store")]
     public class FileSafeTests
     {
@@ -203,6 +203,28 @@ namespace SecretDataManager.Tests
             // A folder that keeps no checksums reports nothing.
             Folder(gVars, "Docs").SetAttribute("default_check", "0");
             Assert.Equal(new[] { "DlgMsg" }, Verify(() => gVars.fileSafeManager.VerifyAllChecksum()));
+        }
+
+        [Fact]
+        public void TheSafeIsNotMovedIntoAFolderInsideIt()
+        {
+            SecretDataManagerForm form = TestStore.ShownForm();
+            FileSafeManager safe = form.globalVars.fileSafeManager;
+            safe.ChangeLoginUser();
+            string location = TestStore.NewFolder();
+            safe.ChangeSafeLocation(location);
+            string inside = Directory.CreateDirectory(Path.Combine(location, "sub")).FullName;
+            FileSafe panel = new FileSafe(form);
+            const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            typeof(FileSafe).GetMethod("GetFileSafeLocation", Private).Invoke(panel, null);
+
+            string shown = "";
+            TestStore.AnswerDialogs(f => (f is DlgMsg ? TestStore.Read(text => shown = text) : TestStore.PickFolder(inside))(f),
+                () => typeof(FileSafe).GetMethod("linkLabel_change_LinkClicked", Private).Invoke(panel, new object[] { null, null }));
+
+            Assert.Contains(form.globalVars.culture.GetCultureText("cannot_change_safe_file_same_folder"), shown);
+            Assert.Equal(location, safe.GetSafeLocation());
+            form.Close();
         }
 
         /// <summary>The dialog verify shows, and the files it lists (without the safe's text).</summary>

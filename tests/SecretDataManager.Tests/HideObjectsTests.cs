@@ -10,7 +10,7 @@ using Xunit;
 
 namespace SecretDataManager.Tests
 {
-    /// <summary>Issue 8: hide a name, hide a file in a host file, the hidden objects manager.</summary>
+    /// <summary>Hiding a name, hiding a file in a host file, and the hidden objects manager.</summary>
     [Collection("Store")]
     public class HideObjectsTests
     {

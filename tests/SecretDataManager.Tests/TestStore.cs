@@ -106,6 +106,23 @@ namespace SecretDataManager.Tests
             return form;
         }
 
+        /// <summary>Picks the folder in the DlgFolder picker and presses its OK button; other dialogs get OK.</summary>
+        public static Action<Form> PickFolder(string folder)
+        {
+            return f =>
+            {
+                if (f is CompanyDefault)
+                {
+                    ((displayFileList)((CompanyDefault)f).InfoAreaControl).InitTreeNodeByPath(TreePath(folder));
+                    Find<Button>(f, "button_ok").PerformClick();
+                }
+                else
+                {
+                    f.DialogResult = DialogResult.OK;
+                }
+            };
+        }
+
         /// <summary>Every text the form shows, to tell which message a dialog gave.</summary>
         public static string AllText(Control control)
         {

@@ -171,7 +171,11 @@ namespace SecretDataManager.Tests
         {
             GlobalVars gVars = TestStore.WithUser("ann", "pw");
             gVars.userManager.AddNewUser("bob", "pw2", "en", "1", false, false);
+            string bobFolder = TestStore.TreePath(TestStore.NewFolder());
+            ((XmlElement)gVars.userManager.xmlUserDoc.DocumentElement.SelectNodes("user")[1]).SetAttribute("default_path", bobFolder);
+            gVars.userManager.SaveUsers();
             SecretDataManagerForm form = new SecretDataManagerForm();
+            form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(TestStore.NewFolder()));
             ToolStripMenuItem change = new ToolStripMenuItem();
 
             new UsersMeun(change, form);
@@ -182,6 +186,7 @@ namespace SecretDataManager.Tests
             change.DropDownItems[1].PerformClick();
             Assert.Equal("bob", form.globalVars.userManager.GetCurrentValue("user_name"));
             Assert.Equal("bob", Reloaded().GetCurrentValue("user_name"));
+            Assert.Equal(bobFolder, TestStore.Find<TreeView>(form.fileManger.displayFileList, "treeView").SelectedNode.FullPath);
             form.Dispose();
         }
 
