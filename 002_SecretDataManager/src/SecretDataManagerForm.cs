@@ -1596,13 +1596,20 @@ namespace SecretDataManager
         {
             string userId = globalVars.userManager.GetCurrentValue("user_id");
             globalVars.userManager.DeleteUser();
-            // Another user is now current: list that user's default folder (nothing when it is not
-            // there) and select it in the tree, as at the start.
             if (!userId.Equals(globalVars.userManager.GetCurrentValue("user_id")))
             {
-                fileManger.displayFileList.ShowFileItems(globalVars.userManager.DefaultPath);
-                fileManger.displayFileList.InitTreeNodeByPath(globalVars.userManager.DefaultPath);
+                this.ShowUserDefaultFolder();
             }
+        }
+
+        /// <summary>
+        /// After a change of user: lists the now current user's default folder (nothing when it is
+        /// not there) and selects it in the tree, as at the start.
+        /// </summary>
+        public void ShowUserDefaultFolder()
+        {
+            fileManger.displayFileList.ShowFileItems(globalVars.userManager.DefaultPath);
+            fileManger.displayFileList.InitTreeNodeByPath(globalVars.userManager.DefaultPath);
         }
 
         private void toolStripMenuItem_settings_userprofile_change_Click(object sender, EventArgs e)

@@ -72,12 +72,9 @@ namespace SecretDataManager
         {
             string userId = (string)((ToolStripMenuItem)sender).Tag;
             this.gVars.userManager.ChangeUser(userId);
-            // The main window lists the now current user's default folder (nothing when it is not
-            // there) and selects it in the tree, as at the start.
             if (userId.Equals(this.gVars.userManager.GetCurrentValue("user_id")))
             {
-                this.caller.fileManger.displayFileList.ShowFileItems(this.gVars.userManager.DefaultPath);
-                this.caller.fileManger.displayFileList.InitTreeNodeByPath(this.gVars.userManager.DefaultPath);
+                this.caller.ShowUserDefaultFolder();
             }
         }
     }
