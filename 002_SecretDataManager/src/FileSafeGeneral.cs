@@ -529,7 +529,6 @@ namespace SecretDataManager
             //
             // check_archive
             //
-            this.check_archive.Anchor = System.Windows.Forms.AnchorStyles.None;
             this.check_archive.AutoSize = true;
             this.check_archive.Location = new System.Drawing.Point(139, 45);
             this.check_archive.Name = "check_archive";
@@ -549,7 +548,6 @@ namespace SecretDataManager
             //
             // check_checksum
             //
-            this.check_checksum.Anchor = System.Windows.Forms.AnchorStyles.None;
             this.check_checksum.AutoSize = true;
             this.check_checksum.Location = new System.Drawing.Point(139, 25);
             this.check_checksum.Name = "check_checksum";

@@ -278,6 +278,10 @@ namespace SecretDataManager {
 			listView.SelectedItems.Clear();
 		}
 
+		public void ClearItems() {
+			listView.Items.Clear();
+		}
+
 		private void listView_ColumnClick(object sender, ColumnClickEventArgs e) {
 			caller.fileManger.ClearDisplaySelected();
 		}

@@ -1604,10 +1604,14 @@ namespace SecretDataManager
 
         /// <summary>
         /// After a change of user: lists the now current user's default folder (nothing when it is
-        /// not there) and selects it in the tree, as at the start.
+        /// not there) and selects it in the tree, as at the start; the search pane shows that
+        /// user's look-in and no results.
         /// </summary>
         public void ShowUserDefaultFolder()
         {
+            fileManger.displayFileList.ClearTreeSelectedItems();
+            fileManger.searchFiles.SetDefaultPath();
+            fileManger.searchFiles.ClearItems();
             fileManger.displayFileList.ShowFileItems(globalVars.userManager.DefaultPath);
             fileManger.displayFileList.InitTreeNodeByPath(globalVars.userManager.DefaultPath);
         }

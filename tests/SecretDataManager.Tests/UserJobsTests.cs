@@ -171,22 +171,37 @@ namespace SecretDataManager.Tests
         {
             GlobalVars gVars = TestStore.WithUser("ann", "pw");
             gVars.userManager.AddNewUser("bob", "pw2", "en", "1", false, false);
+            gVars.userManager.AddNewUser("carol", "pw3", "en", "1", false, false);
             string bobFolder = TestStore.TreePath(TestStore.NewFolder());
-            ((XmlElement)gVars.userManager.xmlUserDoc.DocumentElement.SelectNodes("user")[1]).SetAttribute("default_path", bobFolder);
+            XmlElement bob = (XmlElement)gVars.userManager.xmlUserDoc.DocumentElement.SelectNodes("user")[1];
+            bob.SetAttribute("default_path", bobFolder);
+            bob.SetAttribute("default_path_search", TestStore.NewFolder());
             gVars.userManager.SaveUsers();
             SecretDataManagerForm form = new SecretDataManagerForm();
             form.fileManger.displayFileList.InitTreeNodeByPath(TestStore.TreePath(TestStore.NewFolder()));
+            TreeView tree = TestStore.Find<TreeView>(form.fileManger.displayFileList, "treeView");
+            TextBox lookIn = TestStore.Find<TextBox>(form.fileManger.searchFiles, "textBox_lookIn");
+            ListView results = TestStore.Find<ListView>(form.fileManger.searchFiles, "listView");
+            lookIn.Text = TestStore.NewFolder();
+            results.Items.Add("notes.txt");
             ToolStripMenuItem change = new ToolStripMenuItem();
 
             new UsersMeun(change, form);
 
-            Assert.Equal(2, change.DropDownItems.Count);
+            Assert.Equal(3, change.DropDownItems.Count);
             Assert.True(((ToolStripMenuItem)change.DropDownItems[0]).Checked);
             Assert.False(((ToolStripMenuItem)change.DropDownItems[1]).Checked);
             change.DropDownItems[1].PerformClick();
             Assert.Equal("bob", form.globalVars.userManager.GetCurrentValue("user_name"));
             Assert.Equal("bob", Reloaded().GetCurrentValue("user_name"));
-            Assert.Equal(bobFolder, TestStore.Find<TreeView>(form.fileManger.displayFileList, "treeView").SelectedNode.FullPath);
+            Assert.Equal(bobFolder, tree.SelectedNode.FullPath);
+            Assert.Equal(bob.GetAttribute("default_path_search"), lookIn.Text);
+            Assert.Equal(0, results.Items.Count);
+
+            // carol's default folder (C:\) is not on this host: no folder stays selected.
+            new UsersMeun(change, form);
+            change.DropDownItems[2].PerformClick();
+            Assert.Null(tree.SelectedNode);
             form.Dispose();
         }
 
