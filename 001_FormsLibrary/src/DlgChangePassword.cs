@@ -110,10 +110,10 @@ namespace FormsLibrary
                 return "";
             }
 
-            // The old password passes as it does at log-in: as stored, or its encoded form.
+            // The old password passes as it does at log-in: its encoded form matches the stored one.
             string stored = this.gVars.userManager.GetCurrentValue("password");
             string oldPassword = this.textBox_oldPassword.Text;
-            if (!oldPassword.Equals(stored) && !(new Safeway("x1")).EncodeToBase64String(oldPassword).Equals(stored))
+            if (!(new Safeway("x1")).EncodeToBase64String(oldPassword).Equals(stored))
             {
                 this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"),
                     this.gVars.culture.GetCultureText("change_password"),

@@ -120,6 +120,10 @@ namespace FormsLibrary
                         // Turning off autoOpen keeps a file that failed to decrypt from being
                         // picked up as a pending open again.
                         of.autoOpen = false;
+                        if (emergence) 
+                        {
+                            break;
+                        }
                         continue;
                     }
 
@@ -264,8 +268,7 @@ namespace FormsLibrary
                 {
                     if (gVars.iou.isFileReady(of.decryptedFile)) 
                     {
-                        this.CleanOpenedFileEx(of);
-                        return true;
+                        return this.CleanOpenedFileEx(of);
                     }
                 }
             }
@@ -276,8 +279,7 @@ namespace FormsLibrary
                 {
                     if (gVars.iou.isFileReady(of.decryptedFile))
                     {
-                        this.CleanOpenedFileEx(of);
-                        return true;
+                        return this.CleanOpenedFileEx(of);
                     }
                 }
             }
@@ -290,8 +292,7 @@ namespace FormsLibrary
                     {
                         if (gVars.iou.isFileReady(of.decryptedFile)) 
                         {
-                            this.CleanOpenedFileEx(of);
-                            return true;
+                            return this.CleanOpenedFileEx(of);
                         }
                     }
                     else 
@@ -312,8 +313,7 @@ namespace FormsLibrary
                             }
                             if (gVars.iou.WaitFileReady(of.decryptedFile, 50)) 
                             {
-                                this.CleanOpenedFileEx(of);
-                                return true;
+                                return this.CleanOpenedFileEx(of);
                             }
                         }
                         else 
@@ -328,8 +328,7 @@ namespace FormsLibrary
                                 UtilitiesAPI.CloseWindowByHandle(of.winHandle);
                                 if (gVars.iou.WaitFileReady(of.decryptedFile, 50)) 
                                 {
-                                    this.CleanOpenedFileEx(of);
-                                    return true;
+                                    return this.CleanOpenedFileEx(of);
                                 }
                             }
                         }
@@ -351,8 +350,7 @@ namespace FormsLibrary
                     {
                         if (gVars.iou.isFileReady(of.decryptedFile)) 
                         {
-                            this.CleanOpenedFileEx(of);
-                            return true;
+                            return this.CleanOpenedFileEx(of);
                         }
                     }
                     else 
@@ -362,8 +360,7 @@ namespace FormsLibrary
                             of.process.Kill();
                             if (gVars.iou.WaitFileReady(of.decryptedFile, 50)) 
                             {
-                                this.CleanOpenedFileEx(of);
-                                return true;
+                                return this.CleanOpenedFileEx(of);
                             }
                         }
                         else 
@@ -377,8 +374,7 @@ namespace FormsLibrary
                                 UtilitiesAPI.CloseWindowByHandle(of.winHandle);
                                 if (gVars.iou.WaitFileReady(of.decryptedFile, 50)) 
                                 {
-                                    this.CleanOpenedFileEx(of);
-                                    return true;
+                                    return this.CleanOpenedFileEx(of);
                                 }
                             }
                         }
@@ -395,10 +391,11 @@ namespace FormsLibrary
         }	
         /// <summary>
         /// Encrypts the copy back only for editable files in status 0, 3 or 7. Aborted files (4 and
-        /// 8) lose their changes. The status always ends at 2, and the window handle is dropped,
-        /// even if encoding or deleting the folder throws.
+        /// 8) lose their changes. When that is done the status ends at 2 and the window handle is
+        /// dropped. If encoding or deleting the folder throws, the copy and the status stay, so the
+        /// file still counts as open and is tried again on a later check; false is returned.
         /// </summary>
-        private void CleanOpenedFileEx(OpenedFile of)
+        private bool CleanOpenedFileEx(OpenedFile of)
         {
             try
             {
@@ -420,9 +417,11 @@ namespace FormsLibrary
             }
             catch 
             {
+                return false;
             }
             of.manageStatus = 2; 
             of.updateWinHandle(IntPtr.Zero);
+            return true;
         }	
         
         /// <summary>
@@ -682,14 +681,25 @@ namespace FormsLibrary
         /// </summary>
         public Process RunProcess(String _fileName)
         {
-            return RunProcess(_fileName, "", ProcessWindowStyle.Normal);
+            try
+            {
+                return RunProcess(_fileName, "", ProcessWindowStyle.Normal);
+            }
+            catch
+            {
+                return null;
+            }
         }
+        /// <summary>
+        /// Throws when the file cannot be handed to a program. The verb is used when the file's
+        /// type offers it; otherwise the type's default action runs.
+        /// </summary>
         public Process RunProcess(String _fileName, String verb, ProcessWindowStyle pws)
         {
             try
             {
                 ProcessStartInfo psi = new ProcessStartInfo(_fileName);
-                psi.Verb = "";
+                psi.Verb = Array.IndexOf(psi.Verbs, verb) > -1 ? verb : "";
                 psi.WindowStyle = pws;
                 Process p = Process.Start(psi);
                 return p;
@@ -704,12 +714,13 @@ namespace FormsLibrary
                     try
                     {
                         Process.Start("xdg-open", "\"" + Path.GetFullPath(_fileName) + "\"").Dispose();
+                        return null;
                     }
                     catch
                     {
                     }
                 }
-                return null;
+                throw;
             }
         }
         /// <summary>

@@ -85,9 +85,9 @@ namespace FormsLibrary
 
         /// <summary>
         /// Moves the object back from the storage to its folder (made again when gone) and marks
-        /// its record as not hidden. Shows a warning when that cannot be done.
+        /// its record as not hidden. Shows a warning and returns false when that cannot be done.
         /// </summary>
-        public void HideNameObjBack()
+        public bool HideNameObjBack()
         {
             string storageDir = gVars.iou.GetRootDir(storage).FullName;
             string src = storageDir + objId;
@@ -110,10 +110,11 @@ namespace FormsLibrary
             catch (Exception ex)
             {
                 gVars.dlgMsg.ShowMsg(gVars.culture.GetCultureText("secret_data_manager"), gVars.culture.GetCultureText("hide_name_restore_error_title"), target + "\n" + ex.Message, "warning");
-                return;
+                return false;
             }
             gVars.userManager.UpdateTimeForHideName(objId, "", storage);
             gVars.userManager.SaveUsers();
+            return true;
         }
 
         private bool HideOne(string path, bool isFolder, string storageDir)

@@ -107,7 +107,7 @@ namespace FormsLibrary
         /// An existing file of that name in the target is kept and the new one named
         /// "name(n).ext". Returns {"ok", new name} or {"error", message}.
         /// </summary>
-        public string[] CopyMoveOne(string targetDirPath, string srcPath, string jobStr)
+        public string[] CopyMoveOne(string jobStr, string srcPath, string targetDirPath)
         {
             try
             {

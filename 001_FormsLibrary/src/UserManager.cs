@@ -366,7 +366,11 @@ namespace FormsLibrary
                         return;
                     }
                     this.LogoutFlag();
-                    this.RestoreHideObjs();
+                    // A hidden object that cannot be brought back keeps the user and its records.
+                    if (!this.RestoreHideObjs())
+                    {
+                        return;
+                    }
                     this.xmlUserDoc.DocumentElement.RemoveChild(currentUser);
                     this.currentUser = null;
                     this.xmlUserDoc.DocumentElement.SetAttribute("user_id", "");
@@ -503,8 +507,7 @@ namespace FormsLibrary
                 {
 
                     string encodeInput = safeway.EncodeToBase64String( ret[1] );
-                    if(ret[1].Equals(this.GetCurrentValue("password"))
-                        || encodeInput.Equals(this.GetCurrentValue("password")))
+                    if(encodeInput.Equals(this.GetCurrentValue("password")))
                     {
 
                         if ((new VerifyAccount(gVars)).IsActiveAccount())
@@ -828,8 +831,9 @@ namespace FormsLibrary
         }
 
 
-        private void RestoreHideObjs()
+        private bool RestoreHideObjs()
         {
+            bool restored = true;
             try
             {
                 XmlNode xnKeys = this.GetCurrentHideNameFiles();
@@ -845,13 +849,15 @@ namespace FormsLibrary
                         string objId = reg.GetAttribute("obj_id");
 
                         HideNameHelper hn = new HideNameHelper(gVars, pathName, origFileName, storage, objId);
-                        hn.HideNameObjBack();
+                        restored = hn.HideNameObjBack() && restored;
                     }
                 }
             }
             catch 
             {
+                return false;
             }
+            return restored;
         }
 
         public XmlNode GetCurrentHideNameFiles()
@@ -1085,7 +1091,7 @@ namespace FormsLibrary
         {
             if(hasCurrentUser())
             {
-                XmlNode xnKeys = currentUser.SelectSingleNode("hide_name_objs");
+                XmlNode xnKeys = this.GetCurrentHideNameFiles();
                 if(xnKeys != null)
                 {
                     (xnKeys as XmlElement).SetAttribute("default_storage", storage);

@@ -918,10 +918,10 @@ namespace SecretDataManager{
 
 		//call IOUtility methord to copy or move a folder or file
         public void CopyMoveToFolderJob(BatchReturnInfo brInfo){
-			Dictionary<int,object> jobObj = (Dictionary<int,object>)brInfo.paraToProgressJob.basicObj; //0 -> jobStr, 1 -> srcPath, 2 -> targetDirPath
-			string jobStr = (string)jobObj[0];
+			Dictionary<int,object> jobObj = (Dictionary<int,object>)brInfo.paraToProgressJob.basicObj; //0 -> targetDirPath, 1 -> srcPath, 2 -> jobStr
+			string jobStr = (string)jobObj[2];
 			string[] srcPath = (string[])jobObj[1];
-			string targetDirPath = (string)jobObj[2];
+			string targetDirPath = (string)jobObj[0];
 			// Same returnType rules as EncodeDecodeJob: 0 done, 1 quit, 3 some failed.
 			brInfo.returnType = 0;
 			int i = 0;

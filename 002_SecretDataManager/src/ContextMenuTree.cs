@@ -273,9 +273,9 @@ namespace SecretDataManager
 
             if (result[0] != null && result[0].Equals("ok"))
             {
-                // A blank name or one with invalid path characters falls back to "NewFolder"
-                // without a warning.
-                if (result[1].Trim().Length > 0 && result[1].IndexOfAny(System.IO.Path.GetInvalidPathChars()) == -1)
+                // A blank name or one with characters invalid in a file name falls back to
+                // "NewFolder" without a warning.
+                if (result[1].Trim().Length > 0 && result[1].IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) == -1)
                 {
                     folderOldName = result[1].Trim();
                 }
@@ -562,7 +562,7 @@ namespace SecretDataManager
             {
                 return;
             }
-            if (newLabel.IndexOfAny(System.IO.Path.GetInvalidPathChars()) > -1)
+            if (newLabel.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) > -1)
             {
                 caller.globalVars.dlgMsg.ShowMsg(caller.globalVars.culture.GetCultureText("secret_data_manager"),
                                                 caller.globalVars.culture.GetCultureText("rename_error_title_dir"),

@@ -411,10 +411,10 @@ namespace SecretDataManager
             if (dlg.result[0] != null && dlg.result[0].Equals("ok") && !String.IsNullOrEmpty(dlg.result[1])){
                 string newLocation = dlg.result[1];
                 string rootDir = this.caller.globalVars.iou.GetRootDir(newLocation).FullName;
-                // A plain substring test. If the chosen folder's file-system path plus a trailing
-                // backslash contains the current location, the path is refused. For example,
-                // current C:\Safe and chosen C:\Safe\Sub is refused.
-                if ((rootDir + @"\").Contains(this.textBox_location.Text.Trim())) {
+                // The current location and any folder inside it are refused. Both are compared as
+                // folder paths ending in a separator, so current C:\Safe refuses C:\Safe\Sub but
+                // not C:\Safe2.
+                if (rootDir.StartsWith(this.caller.globalVars.iou.GetRootDir(this.textBox_location.Text.Trim()).FullName)) {
                     this.caller.globalVars.dlgMsg.ShowMsg(this.caller.globalVars.culture.GetCultureText("secret_data_manager"), this.caller.globalVars.culture.GetCultureText("safe_file_error_title"), this.caller.globalVars.culture.GetCultureText("cannot_change_safe_file_same_folder"), "info");
                 } else {
                     this.caller.globalVars.fileSafeManager.ChangeSafeLocation(rootDir);

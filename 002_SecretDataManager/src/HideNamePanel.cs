@@ -252,8 +252,6 @@ namespace SecretDataManager
         {
             this.beLoading = true;
             this.comboBox_storage.Items.Clear();
-            // Makes the user's hide_name_objs element, which SetDefaultStorageForHideName needs.
-            caller.globalVars.userManager.GetCurrentHideNameFiles();
             StorageItem defaultItem = new StorageItem(caller, caller.globalVars.iou.TransToPureFilePath(caller.globalVars.userManager.GetDefaultStorageForHideName()));
             this.comboBox_storage.Items.Add(defaultItem);
             foreach (string storage in caller.globalVars.userManager.GetStorageListForHideName())

@@ -16,9 +16,7 @@ namespace SecretDataManager
         [STAThread]
         static void Main()
         {
-            // The source is checked under one name but created under another, so the check may not
-            // match the source written to below.
-            if (!EventLog.SourceExists("SecretDataManager"))
+            if (!EventLog.SourceExists("SecretDataManagerLogSource"))
             {
                 //An event log source should not be created and immediately used.
                 //There is a latency time to enable the source, it should be created

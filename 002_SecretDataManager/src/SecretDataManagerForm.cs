@@ -1243,6 +1243,7 @@ namespace SecretDataManager
             // At most 512 * 1024 = 524,288 bytes are read. A shorter stream yields a shorter
             // array, and b.Length is the number actually written.
             byte[] b = br.ReadBytes(512 * 1024);
+            br.Close();
             if (!File.Exists(globalVars.exeFileClean))
             {
                 // CreateNew throws if the file appears between the Exists check and this call, so
@@ -1373,6 +1374,7 @@ namespace SecretDataManager
             DlgAbout dlgAbout = new DlgAbout(globalVars);
             dlgAbout.InitialzeGld();
             dlgAbout.ShowDialog();
+            dlgAbout.Dispose();
         }
 
         private void toolStripMenuItem_help_supportCenter_Click(object sender, EventArgs e)
@@ -1590,6 +1592,7 @@ namespace SecretDataManager
             }
             dlgAddUser.InitialzeGld(forceAdd);
             dlgAddUser.ShowDialog();
+            dlgAddUser.Dispose();
         }
 
         private void toolStripMenuItem_settings_userprofile_delete_Click(object sender, EventArgs e)
@@ -1979,6 +1982,7 @@ namespace SecretDataManager
             {
                 DlgHideObjects dlgHideObjects = new DlgHideObjects(this, canHideFileName, canHideFileContent);
                 dlgHideObjects.ShowDialog();
+                dlgHideObjects.Dispose();
             }
             else
             {
@@ -2008,11 +2012,13 @@ namespace SecretDataManager
         {
             DlgHistory dlgHistory = new DlgHistory(globalVars);
             dlgHistory.ShowDialog();
+            dlgHistory.Dispose();
         }
         private void toolStripMenuItem_tools_comrades_Click(object sender, EventArgs e)
         {
             DlgComrades dlgComrades = new DlgComrades(globalVars);
             dlgComrades.ShowDialog();
+            dlgComrades.Dispose();
         }
         private void toolStripMenuItem_tools_filesafe_Click(object sender, EventArgs e)
         {
@@ -2020,6 +2026,7 @@ namespace SecretDataManager
             // this form.
             DlgFileSafe dlgFileSafe = new DlgFileSafe(this);
             dlgFileSafe.ShowDialog();
+            dlgFileSafe.Dispose();
         }
     }
 }

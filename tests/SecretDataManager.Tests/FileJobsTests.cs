@@ -459,9 +459,9 @@ namespace SecretDataManager.Tests
             Assert.Equal("one", File.ReadAllText(Path.Combine(folder, "a(1).txt")));
             Assert.Equal("error", gVars.iou.CopyFileForPaste(TestStore.TreePath(folder), "none.txt", TestStore.TreePath(target))[0]);
 
-            Assert.Equal(new string[] { "ok", "a.txt" }, gVars.iou.CopyMoveOne(TestStore.TreePath(target), Path.Combine(folder, "a.txt"), "move"));
+            Assert.Equal(new string[] { "ok", "a.txt" }, gVars.iou.CopyMoveOne("move", Path.Combine(folder, "a.txt"), TestStore.TreePath(target)));
             Assert.False(File.Exists(Path.Combine(folder, "a.txt")));
-            Assert.Equal(new string[] { "ok", "a(1).txt" }, gVars.iou.CopyMoveOne(TestStore.TreePath(target), Path.Combine(folder, "a(1).txt"), "copy"));
+            Assert.Equal(new string[] { "ok", "a(1).txt" }, gVars.iou.CopyMoveOne("copy", Path.Combine(folder, "a(1).txt"), TestStore.TreePath(target)));
             Assert.True(File.Exists(Path.Combine(folder, "a(1).txt")));
 
             string parent = Path.GetDirectoryName(folder);

@@ -56,11 +56,20 @@ namespace SecretDataManager.Tests
                     folderRecord.GetAttribute("size"), folderRecord.GetAttribute("folder_number"), folderRecord.GetAttribute("file_number") });
             Assert.True(Directory.Exists(Path.Combine(folderRecord.GetAttribute("storage"), folderRecord.GetAttribute("obj_id"))));
 
+            // A stored copy that is gone keeps the user; what can come back does.
+            string stored = Path.Combine(folderRecord.GetAttribute("storage"), folderRecord.GetAttribute("obj_id"));
+            Directory.Move(stored, stored + ".away");
+            LogIn(restarted);
+            TestStore.AnswerDialogs(f => f.DialogResult = DialogResult.OK, () => restarted.userManager.DeleteUser());
+            Assert.Equal(fileBytes, File.ReadAllBytes(Path.Combine(folder, "a.bin")));
+            Assert.Equal("ann", new GlobalVars().userManager.GetCurrentValue("user_name"));
+
+            Directory.Move(stored + ".away", stored);
             LogIn(restarted);
             TestStore.AnswerDialogs(f => f.DialogResult = DialogResult.OK, () => restarted.userManager.DeleteUser());
 
-            Assert.Equal(fileBytes, File.ReadAllBytes(Path.Combine(folder, "a.bin")));
             Assert.Equal("in the folder", File.ReadAllText(Path.Combine(folder, "sub", "deep", "c.txt")));
+            Assert.Equal("bob", new GlobalVars().userManager.GetCurrentValue("user_name"));
         }
 
         [Fact]

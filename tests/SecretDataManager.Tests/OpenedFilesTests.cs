@@ -46,13 +46,43 @@ namespace SecretDataManager.Tests
             Assert.Equal(Path.GetFileName(of.decryptedFile), of.winTitle);
 
             File.WriteAllText(of.decryptedFile, "edited");
+            // The .plsdm is away when the window closes: the file stays open with its edit.
+            File.Move(plsdm, plsdm + ".away");
             CloseWindow(editor);
+            this.fm.CheckOpenedFilesEx(false);
+            Assert.Equal(0, of.manageStatus);
+            Assert.Equal("edited", File.ReadAllText(of.decryptedFile));
+
+            File.Move(plsdm + ".away", plsdm);
             this.fm.CheckOpenedFilesEx(false);
 
             Assert.Equal(2, of.manageStatus);
             Assert.False(Directory.Exists(Path.GetDirectoryName(of.decryptedFile)));
             Assert.Equal("", this.fm.OpenedFileMsg());
             Assert.Equal("edited", this.Decrypted(plsdm));
+        }
+
+        [Fact]
+        public void AFileNoProgramCanTakeIsReportedAndItsCopyRemoved()
+        {
+            string plsdm = this.NewPlsdm("j.txt", "j");
+            this.fm.AddOpenedFileByProperty(plsdm, null, true, true, false);
+            string path = Environment.GetEnvironmentVariable("PATH");
+            string shown = "";
+            Environment.SetEnvironmentVariable("PATH", "");
+            try
+            {
+                TestStore.AnswerDialogs(TestStore.Read(t => shown += t), () => this.fm.OpenWaitingFiles(false, "main"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+
+            OpenedFile of = this.fm.openedFiles[plsdm];
+            Assert.Equal(1, of.manageStatus);
+            Assert.False(Directory.Exists(Path.GetDirectoryName(of.decryptedFile)));
+            Assert.Contains(this.gVars.culture.GetCultureText("open_error_info"), shown);
         }
 
         [Fact]

@@ -95,10 +95,11 @@ namespace SecretDataManager.Tests
         {
             GlobalVars gVars = TestStore.WithUser("ann", "pw");
             gVars.userManager.SetCurrentValue("password_error", "8");
+            string stored = gVars.userManager.GetCurrentValue("password");
 
-            // Wrong, try again (yes), wrong, try again (no).
+            // Wrong (the stored value itself), try again (yes), wrong, try again (no).
             int asked = 0;
-            List<string> forms = Answered(form => { asked++; if (asked % 2 == 1) Type(form, "bad"); else Click(form, asked == 2 ? "OK" : "Cancel"); },
+            List<string> forms = Answered(form => { asked++; if (asked % 2 == 1) Type(form, asked == 1 ? stored : "bad"); else Click(form, asked == 2 ? "OK" : "Cancel"); },
                 () => gVars.userManager.Login());
 
             Assert.Equal(4, forms.Count);
@@ -240,7 +241,7 @@ namespace SecretDataManager.Tests
             GlobalVars gVars = LoggedIn("ann", "pw");
             string before = gVars.userManager.GetCurrentValue("password");
 
-            List<string> forms = Answered(form => AnswerPasswords(form, "wrong", "new", "new"), () => gVars.userManager.ChangePassword());
+            List<string> forms = Answered(form => AnswerPasswords(form, before, "new", "new"), () => gVars.userManager.ChangePassword());
             Assert.Equal(new[] { "DlgChangePassword", "DlgMsg" }, forms);
             forms = Answered(form => AnswerPasswords(form, "pw", "new", "neu"), () => gVars.userManager.ChangePassword());
             Assert.Equal(new[] { "DlgChangePassword", "DlgMsg" }, forms);
