@@ -3,7 +3,7 @@
  * FormsLibrary's UtilitiesAPI declares (namespace WIN32, class User32) and does their work on the
  * X server named by DISPLAY: the top-level windows and their titles, the window's process file
  * through _NET_WM_PID (/proc/PID/exe), raise and focus, and a close request (WM_DELETE_WINDOW).
- * A window handle is the X window id. Built by 001_FormsLibrary/FormsLibrary.csproj with gcc and
+ * A window handle is the X window id. Built by FormsLibrary/FormsLibrary.csproj with gcc and
  * libX11 into libuser32.so, which FormsLibrary.dll.config maps to user32.dll for Mono.
  */
 #include <X11/Xlib.h>
