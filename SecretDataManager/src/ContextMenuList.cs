@@ -416,7 +416,7 @@ namespace SecretDataManager{
 
 		public void ShowProperties(string root){
 			string filePath = caller.globalVars.iou.GetRootDir(root).FullName + listView.SelectedItems[0].Text;
-			DlgProperties dlg = new DlgProperties(caller, caller.globalVars.iou.GetFileInfo(filePath).FullName, 0);
+			DlgProperties dlg = new DlgProperties(caller, caller.globalVars.iou.GetFileInfo(filePath).FullName, ApplicationFlag.SDMANAGER);
 			dlg.ShowDialog();
 		}
 
@@ -768,7 +768,7 @@ namespace SecretDataManager{
 			//call ProgressBar
 			ProgressJob pj = new ProgressJob(this.EncodeDecodeJob);
 			ParaToProgressJob ptpj = GetParaToProgressJobForEncodeDecode(fileNeedProcess, ty, tmpDir, beInSafe);
-			if(taskStyle == -1){
+			if(taskStyle == ProgressStyle.NO_PROGRESS){
 				//without progressbar
 				caller.globalVars.dlgBar.ShowNoProgress(pj, ptpj);
 			}else{
@@ -802,7 +802,7 @@ namespace SecretDataManager{
 				// Quit is checked before each file, so a file already started is finished first,
 				// while files after it are not touched.
 				if(caller.globalVars.dlgBar.GetBeQuit()){
-					brInfo.returnType = 1;
+					brInfo.returnType = ProgressStyle.QUIT_BY_USER;
 					return;
 				}else{
 					string[] ret = caller.globalVars.iou.EncodeDecodeOne(srcPath[i], tmpPath, jobStr, beInSafe);
@@ -812,7 +812,7 @@ namespace SecretDataManager{
 						brInfo.successItems.Add(ret[1]);
 					}else{
 						caller.globalVars.dlgMsgList.AddItemToList(srcPath[i], "file");
-                        brInfo.returnType = 3;
+                        brInfo.returnType = ProgressStyle.ERROR_ABNORMAL;
 					}
 					// The value passed is the zero-based index, so after 3 files the last value
 					// sent is 2.
@@ -835,21 +835,21 @@ namespace SecretDataManager{
 			string tmp = (string)_secondObj;
 			// Keys 2 and 3 share the same error text.
 			if(tmp.Equals("encode")){
-				_mapFromResultToStr.Add(1, caller.globalVars.culture.GetCultureText("encode_quit_info"));
-				_mapFromResultToStr.Add(2, caller.globalVars.culture.GetCultureText("encode_error_info"));
-				_mapFromResultToStr.Add(3, caller.globalVars.culture.GetCultureText("encode_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("encode_quit_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("encode_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("encode_error_info"));
 				ParaToProgressJob ret1 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("encode_do_not_finish"));
 				return ret1;
 			}else if(tmp.Equals("decode")){
-				_mapFromResultToStr.Add(1, caller.globalVars.culture.GetCultureText("decode_quit_info"));
-				_mapFromResultToStr.Add(2, caller.globalVars.culture.GetCultureText("decode_error_info"));
-				_mapFromResultToStr.Add(3, caller.globalVars.culture.GetCultureText("decode_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("decode_quit_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("decode_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("decode_error_info"));
 				ParaToProgressJob ret2 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("decode_do_not_finish"));
 				return ret2;
 			}else{
-				_mapFromResultToStr.Add(1, caller.globalVars.culture.GetCultureText("decode_quit_info"));
-				_mapFromResultToStr.Add(2, caller.globalVars.culture.GetCultureText("decode_error_info"));
-				_mapFromResultToStr.Add(3, caller.globalVars.culture.GetCultureText("decode_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("decode_quit_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("decode_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("decode_error_info"));
 				ParaToProgressJob ret3 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("decode_do_not_finish"));
 				return ret3;
 			}
@@ -860,16 +860,16 @@ namespace SecretDataManager{
 				return;
 			}
             string lblStr = "";
-            // Mode 2 or 3 is passed to DlgFolder for copy or move. A move uses the weight 0.01 for
-            // GetTaskStyleByFile instead of 1.
-            int tr = 1;
+            // COPY_TO_SELECT or MOVE_TO_SELECT is passed to DlgFolder for copy or move. A move uses
+            // the weight 0.01 for GetTaskStyleByFile instead of 1.
+            int tr = ApplicationFlag.CHOOSE_FOLDER;
             float tft = 1;
             if(ty.Equals("copy")){
                 lblStr = "copy_to_folder_please_wait";
-                tr = 2;
+                tr = ApplicationFlag.COPY_TO_SELECT;
             }else if(ty.Equals("move")){
                 lblStr = "move_to_folder_please_wait";
-                tr = 3;
+                tr = ApplicationFlag.MOVE_TO_SELECT;
                 tft = (float)0.01;
             }else{
                 lblStr = "copy_to_folder_please_wait";
@@ -899,7 +899,7 @@ namespace SecretDataManager{
 			    int taskStyle = caller.globalVars.dlgBar.GetTaskStyleByFile(fileNeedProcess, tft);
 			    ProgressJob pj = new ProgressJob(this.CopyMoveToFolderJob);
 			    ParaToProgressJob ptpj = GetParaToProgressJobForCopyMove(dlgFolder.result[1], fileNeedProcess, ty);
-			    if(taskStyle == -1){
+			    if(taskStyle == ProgressStyle.NO_PROGRESS){
 				    //without progressbar
 				    caller.globalVars.dlgBar.ShowNoProgress(pj, ptpj);
 			    }else{
@@ -928,7 +928,7 @@ namespace SecretDataManager{
             caller.globalVars.dlgMsgList.CleanListItems();
 			for(i = 0; i < srcPath.Length; i++){
 				if(caller.globalVars.dlgBar.GetBeQuit()){
-					brInfo.returnType = 1;
+					brInfo.returnType = ProgressStyle.QUIT_BY_USER;
 					return;
 				}else{
 					string[] res = caller.globalVars.iou.CopyMoveOne(jobStr, srcPath[i], targetDirPath);
@@ -936,7 +936,7 @@ namespace SecretDataManager{
 						brInfo.successItems.Add(res[1]);
 					}else{
 						caller.globalVars.dlgMsgList.AddItemToList(srcPath[i], "file");
-						brInfo.returnType = 3;
+						brInfo.returnType = ProgressStyle.ERROR_ABNORMAL;
 					}
 					caller.globalVars.dlgBar.SetProgressValue(i);
 				}
@@ -951,21 +951,21 @@ namespace SecretDataManager{
 			Dictionary<int,string> _mapFromResultToStr = new Dictionary<int,string>();
 			string tmp = (string)_thirdObj;
 			if(tmp.Equals("copy")){
-				_mapFromResultToStr.Add(1, caller.globalVars.culture.GetCultureText("copy_to_folder_quit_info"));
-				_mapFromResultToStr.Add(2, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
-				_mapFromResultToStr.Add(3, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("copy_to_folder_quit_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
 				ParaToProgressJob ret1 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("copy_to_folder_do_not_finish"));
 				return ret1;
 			}else if(tmp.Equals("move")){
-				_mapFromResultToStr.Add(1, caller.globalVars.culture.GetCultureText("move_to_folder_quit_info"));
-				_mapFromResultToStr.Add(2, caller.globalVars.culture.GetCultureText("move_to_folder_error_info"));
-				_mapFromResultToStr.Add(3, caller.globalVars.culture.GetCultureText("move_to_folder_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("move_to_folder_quit_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("move_to_folder_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("move_to_folder_error_info"));
 				ParaToProgressJob ret2 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("move_to_folder_do_not_finish"));
 				return ret2;
 			}else{
-				_mapFromResultToStr.Add(1, caller.globalVars.culture.GetCultureText("copy_to_folder_quit_info"));
-				_mapFromResultToStr.Add(2, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
-				_mapFromResultToStr.Add(3, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("copy_to_folder_quit_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
+				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
 				ParaToProgressJob ret3 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("copy_to_folder_do_not_finish"));
 				return ret3;
 			}
@@ -1014,7 +1014,7 @@ namespace SecretDataManager{
 			int taskStyle = caller.globalVars.dlgBar.GetTaskStyleByFile(fileNeedProcess, 1);
 			ProgressJob pj = new ProgressJob(this.PasteFileJob);
 			ParaToProgressJob ptpj = GetParaToProgressJobForPaste(root);
-			if(taskStyle == -1){
+			if(taskStyle == ProgressStyle.NO_PROGRESS){
 				//without progressbar
                 fileNeedProcess = caller.globalVars.dlgBar.ShowNoProgress(pj, ptpj);
 			}else{
@@ -1045,7 +1045,7 @@ namespace SecretDataManager{
 			bool beInSafe = caller.globalVars.fileSafeManager.IsInFileSafe(targetDir);
 			for(; i < caller.globalVars.fileManager.copyFiles.Count; i++){
 				if(caller.globalVars.dlgBar.GetBeQuit()){
-					brInfo.returnType = 1;
+					brInfo.returnType = ProgressStyle.QUIT_BY_USER;
 					return;
 				}else{
 					string[] res;
@@ -1058,7 +1058,7 @@ namespace SecretDataManager{
 						brInfo.successItems.Add(res[1]);
 					}else{
 						caller.globalVars.dlgMsgList.AddItemToList(caller.globalVars.iou.GetRootDir(rootFullName).FullName + caller.globalVars.fileManager.copyFiles[i], "file");
-						brInfo.returnType = 3;
+						brInfo.returnType = ProgressStyle.ERROR_ABNORMAL;
 					}
 					caller.globalVars.dlgBar.SetProgressValue(i);
 				}
@@ -1071,9 +1071,9 @@ namespace SecretDataManager{
 		/// </summary>
 		private ParaToProgressJob GetParaToProgressJobForPaste(object basicObj){
 			Dictionary<int,string> _mapFromResultToStr = new Dictionary<int,string>();
-			_mapFromResultToStr.Add(1, caller.globalVars.culture.GetCultureText("paste_quit_info"));
-			_mapFromResultToStr.Add(2, caller.globalVars.culture.GetCultureText("paste_error_info"));
-			_mapFromResultToStr.Add(3, caller.globalVars.culture.GetCultureText("paste_error_info"));
+			_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("paste_quit_info"));
+			_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("paste_error_info"));
+			_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("paste_error_info"));
 			ParaToProgressJob ret = new ParaToProgressJob(basicObj, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("paste_do_not_finish"));
 			return ret;
 		}

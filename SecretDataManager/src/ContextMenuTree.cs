@@ -644,7 +644,7 @@ namespace SecretDataManager
 
             // This local hides the field of the same name and selects the mode of the folder
             // dialog.
-            int appType = 1;
+            int appType = ApplicationFlag.CHOOSE_FOLDER;
             float speedVar = 1.0f;
             if (ty.Equals("copy"))
             {

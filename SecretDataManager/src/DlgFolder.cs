@@ -35,18 +35,18 @@ namespace SecretDataManager
 
             // appType selects the message, image and OK caption here, and the validation in
             // OKClick. Both chains must be kept in step.
-            if (appType == 1)
+            if (appType == ApplicationFlag.CHOOSE_FOLDER)
             {
                 ApplicationMessage = _caller.globalVars.culture.GetCultureText("select_search_folder");
                 OKCaption = _caller.globalVars.culture.GetCultureText("search");
             }
-            else if (appType == 2 || appType == 3 || appType == 11)
+            else if (appType == ApplicationFlag.COPY_TO_SELECT || appType == ApplicationFlag.MOVE_TO_SELECT || appType == 11)
             {
-                if (appType == 2)
+                if (appType == ApplicationFlag.COPY_TO_SELECT)
                 {
                     OKCaption = _caller.globalVars.culture.GetCultureText("copy_to_folder");
                 }
-                else if (appType == 3)
+                else if (appType == ApplicationFlag.MOVE_TO_SELECT)
                 {
                     OKCaption = _caller.globalVars.culture.GetCultureText("move_to_folder");
                 }

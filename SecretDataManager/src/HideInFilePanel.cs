@@ -452,7 +452,7 @@ namespace SecretDataManager
             {
                 initialDir = caller.globalVars.userManager.DefaultPath;
             }
-            DlgFolder dlgFolder = new DlgFolder(caller, 2, initialDir);
+            DlgFolder dlgFolder = new DlgFolder(caller, ApplicationFlag.COPY_TO_SELECT, initialDir);
             dlgFolder.ShowDialog();
             if (dlgFolder.result[0] != null && dlgFolder.result[0].Equals("ok") && !String.IsNullOrEmpty(dlgFolder.result[1]))
             {

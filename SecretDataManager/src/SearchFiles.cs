@@ -38,7 +38,7 @@ namespace SecretDataManager {
 			// therefore needs exactly two subitems, the note first and then the marker.
 			this.listView.Columns.Add("hidden_attribute", String.Empty, 0);
 
-			this.contextMenuList = new ContextMenuList(caller, this.listView, this.contextMenuStrip_list, "search");
+			this.contextMenuList = new ContextMenuList(caller, this.listView, this.contextMenuStrip_list, HelperMethods.listViewNameForSearch);
 
 			// Sized from the column count, so this must run after the columns are added. A new
 			// column needs its own comparer here.
@@ -158,7 +158,7 @@ namespace SecretDataManager {
 						// The extension test is case-sensitive. A header that cannot be read is
 						// shown as not encrypted, with the same "ED:NON;" marker as a file owned
 						// by someone else.
-						if (searchFiles[i].EndsWith(".plsdm")) {
+						if (searchFiles[i].EndsWith(HelperMethods.FILETYPE)) {
 							XmlDocument xmlHeader = caller.globalVars.iou.ReadSDMHeaderGeneric(searchFiles[i]);
 
 							if (xmlHeader != null) {

@@ -28,7 +28,7 @@ namespace SecretDataManager
         private ImageList imageList_list_large;
 
         private SecretDataManagerForm caller = null;
-        private int appType = 0;
+        private int appType = ApplicationFlag.SDMANAGER;
 
         private ListViewSorter lvSorter;
         private ListViewSorter.Comparer[] comparers;
@@ -171,10 +171,10 @@ namespace SecretDataManager
         public void InitParas(SecretDataManagerForm _caller)
         {
             caller = _caller;
-            appType = 0;
+            appType = ApplicationFlag.SDMANAGER;
             this.CreateTree(this.treeView);
             this.CreateList(this.listView);
-            this.contextMenuList = new ContextMenuList(caller, this.listView, this.contextMenuStrip_list, "display");
+            this.contextMenuList = new ContextMenuList(caller, this.listView, this.contextMenuStrip_list, HelperMethods.listViewNameForDisplay);
             this.contextMenuTree = new ContextMenuTree(caller, this.treeView, this.contextMenuStrip_tree, this.appType);
 
             // One comparer per column, so this must follow CreateList, which creates the six
@@ -230,7 +230,7 @@ namespace SecretDataManager
         {
             if (!"4".Equals("2"))
             {
-                if (appType == 0 || appType == 1 || appType == 4)
+                if (appType == ApplicationFlag.SDMANAGER || appType == ApplicationFlag.CHOOSE_FOLDER || appType == 4)
                 {
                     if (add)
                     {
@@ -402,7 +402,7 @@ namespace SecretDataManager
         {
             // Only the main browser mode (0) has a list. Picker modes collapse it and never build
             // lvSorter, so this return keeps them away from it.
-            if (this.appType != 0)
+            if (this.appType != ApplicationFlag.SDMANAGER)
                 return false;
 
             bool btrue = true;
@@ -437,7 +437,7 @@ namespace SecretDataManager
                         // suits the string comparer used on this column.
                         item.SubItems.Add(file.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss"));
                         // Case-sensitive: a name ending in ".PLSDM" takes the plain-file branch.
-                        if (file.FullName.EndsWith(".plsdm"))
+                        if (file.FullName.EndsWith(HelperMethods.FILETYPE))
                         {
                             #region
                             doc = this.caller.globalVars.iou.ReadSDMHeaderGeneric(file.FullName);
@@ -560,10 +560,10 @@ namespace SecretDataManager
                     TreeNode newPlsdmNode;
                     // The search pattern is case-insensitive but the EndsWith check is not, so
                     // only names ending exactly in ".plsdm" are kept.
-                    foreach (FileInfo file in parentDir.GetFiles("*.plsdm"))
+                    foreach (FileInfo file in parentDir.GetFiles("*" + HelperMethods.FILETYPE))
                     {
                         if ((file.Attributes & FileAttributes.Hidden) != FileAttributes.Hidden
-                            && file.FullName.EndsWith(".plsdm"))
+                            && file.FullName.EndsWith(HelperMethods.FILETYPE))
                         {
                             #region
                             doc = this.caller.globalVars.iou.ReadSDMHeaderGeneric(file.FullName);
@@ -652,7 +652,7 @@ namespace SecretDataManager
             // path until CreateTree clears the list.
             if (!imageList_tree.Images.ContainsKey(fullName))
             {
-                if (fullName.EndsWith(".plsdm"))
+                if (fullName.EndsWith(HelperMethods.FILETYPE))
                 {
                     #region
                     XmlDocument doc = this.caller.globalVars.iou.ReadSDMHeaderGeneric(fullName);
@@ -1211,7 +1211,7 @@ namespace SecretDataManager
                     {   /// .plsdm
                         fileInfo = caller.globalVars.iou.GetFileInfo(this.treeView.SelectedNode.FullPath);
                         // Case-sensitive, as in the listing.
-                        if (fileInfo.FullName.EndsWith(".plsdm") && fileInfo.Exists)
+                        if (fileInfo.FullName.EndsWith(HelperMethods.FILETYPE) && fileInfo.Exists)
                         {
                             this.SavePreviousFolder();
                             // The returned path is built from node texts, not from what
