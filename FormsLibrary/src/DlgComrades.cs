@@ -157,8 +157,8 @@ namespace FormsLibrary
             string error = this.gVars.comradesManager.AddComrade(this.textBox_name.Text, this.textBox_email.Text);
             if (!String.IsNullOrEmpty(error))
             {
-                string[] tempS = error.Split('|');
-                this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), tempS[0], tempS[1], "warning");
+                string[] titleAndMessage = error.Split('|');
+                this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), titleAndMessage[0], titleAndMessage[1], "warning");
                 return;
             }
             this.textBox_name.Text = "";

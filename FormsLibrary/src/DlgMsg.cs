@@ -120,8 +120,8 @@ namespace FormsLibrary
         /// </summary>
         internal static Size GetTextSize(Label label, int width)
         {
-            Size text = TextRenderer.MeasureText(label.Text, label.Font, new Size(width, 0), TextFormatFlags.WordBreak);
-            return new Size(width, text.Height + 4);
+            Size textSize = TextRenderer.MeasureText(label.Text, label.Font, new Size(width, 0), TextFormatFlags.WordBreak);
+            return new Size(width, textSize.Height + 4);
         }
 
         /// <summary>

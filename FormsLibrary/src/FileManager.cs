@@ -60,8 +60,7 @@ namespace FormsLibrary
                 try 
                 {
                     this.OpenWaitingFiles(false, "main");
-                    int timerTicks = (timerCount++);
-                    if (timerTicks == 5) 
+                    if (timerCount++ == 5) 
                     {
                         timerCount = 0;
                         this.CheckOpenedFilesEx(false);
@@ -127,7 +126,7 @@ namespace FormsLibrary
                         continue;
                     }
 
-					bool exception = true;
+					bool launched = true;
                     try
                     {
                         wHandlesCur.Clear();
@@ -166,12 +165,12 @@ namespace FormsLibrary
                     }
                     catch
                     {
-						// The flag is false when launching failed. The temporary copy is then
+						// launched is false when launching failed. The temporary copy is then
 						// deleted at once, and the file ends in status 1, or in status 2 if the
 						// folder could not be removed.
-						exception = false;
+						launched = false;
                     }
-					if (!exception) 
+					if (!launched) 
                     {
                         try
                         {
@@ -260,11 +259,10 @@ namespace FormsLibrary
         private bool CheckOneOpenedFileEx(String wFile)
         {
             OpenedFile of = this.openedFiles[wFile];
-            Process p = of.process;
             if (of.manageStatus == 0) 
             {
-                bool hidden = this.IsInWindows(of);
-                if (!hidden) 
+                bool windowOpen = this.IsInWindows(of);
+                if (!windowOpen) 
                 {
                     if (gVars.iou.isFileReady(of.decryptedFile)) 
                     {
@@ -274,8 +272,8 @@ namespace FormsLibrary
             }
             else if (of.manageStatus == 7 || of.manageStatus == 8)
             {
-                bool hidden = this.IsInWindows(of);
-                if (!hidden)
+                bool windowOpen = this.IsInWindows(of);
+                if (!windowOpen)
                 {
                     if (gVars.iou.isFileReady(of.decryptedFile))
                     {
@@ -285,10 +283,10 @@ namespace FormsLibrary
             }
             else if (of.manageStatus == 3) 
             {
-                bool hidden = this.IsInWindows(of);
+                bool windowOpen = this.IsInWindows(of);
                 try 
                 {
-                    if (!hidden) 
+                    if (!windowOpen) 
                     {
                         if (gVars.iou.isFileReady(of.decryptedFile)) 
                         {
@@ -343,10 +341,10 @@ namespace FormsLibrary
             }
             else if (of.manageStatus == 4) 
             {
-                bool hidden = this.IsInWindows(of);
+                bool windowOpen = this.IsInWindows(of);
                 try
                 {
-                    if (!hidden) 
+                    if (!windowOpen) 
                     {
                         if (gVars.iou.isFileReady(of.decryptedFile)) 
                         {
@@ -485,36 +483,36 @@ namespace FormsLibrary
         }
         public Color GetSatausColor(int manageStatus)
         {
-            Color caption = Color.Black;
+            Color color = Color.Black;
             switch (manageStatus)
             {
                 case -1:
-                    caption = Color.BlueViolet;
+                    color = Color.BlueViolet;
                     break;
                 case 0:
-                    caption = Color.Purple;
+                    color = Color.Purple;
                     break;
                 case 1:
-                    caption = Color.Black;
+                    color = Color.Black;
                     break;
                 case 2:
-                    caption = Color.Black;
+                    color = Color.Black;
                     break;
                 case 3:
-                    caption = Color.Orange;
+                    color = Color.Orange;
                     break;
                 case 4:
-                    caption = Color.OrangeRed;
+                    color = Color.OrangeRed;
                     break;
                 case 7:
 				case 8:
-                    caption = Color.Red;
+                    color = Color.Red;
                     break;
                 case 9:
-                    caption = Color.DarkGray;
+                    color = Color.DarkGray;
                     break;
             }
-            return caption;
+            return color;
         }
         /// <summary>
         /// An empty userId means the current user. Files count when they are in 0, 3, 4, 7 or 8,
@@ -549,7 +547,7 @@ namespace FormsLibrary
         public bool EnsureCloseOpenedFiles(int callType) 
         {
             int holdTime = 5000;
-            bool r = true;
+            bool allClosed = true;
             int showTip = 0;
             if (callType == 1 || callType == 2 || callType == 3) 
             {
@@ -598,8 +596,8 @@ namespace FormsLibrary
                             gVars.showOpenedFiles(null, showTip, info);
                         }
                     }
-                    r = (this.OpenedFileNumberByUserId("") == 0);
-                    if (!r && callType == 0)
+                    allClosed = (this.OpenedFileNumberByUserId("") == 0);
+                    if (!allClosed && callType == 0)
                     {
                         foreach (String wFile in this.openedFiles.Keys)
                         {
@@ -622,9 +620,9 @@ namespace FormsLibrary
             }
             else
             {
-                r = false;
+                allClosed = false;
             }
-            return r;
+            return allClosed;
         }
         /// <summary>
         /// Returns "" when no file is open. Otherwise it gives the count for the current user and,
@@ -701,8 +699,7 @@ namespace FormsLibrary
                 ProcessStartInfo psi = new ProcessStartInfo(_fileName);
                 psi.Verb = Array.IndexOf(psi.Verbs, verb) > -1 ? verb : "";
                 psi.WindowStyle = pws;
-                Process p = Process.Start(psi);
-                return p;
+                return Process.Start(psi);
             }
             catch
             {
@@ -758,14 +755,14 @@ namespace FormsLibrary
         {
             this.openedFiles.Clear();
             if (node == null) { return; }
-            foreach (XmlNode cd_node in node.ChildNodes)
+            foreach (XmlElement bookmark in node.ChildNodes)
             {
                 DateTime latestAccess = new DateTime();
                 try
                 {
-                    if (((XmlElement)cd_node).GetAttribute("last_access").Length > 0)
+                    if (bookmark.GetAttribute("last_access").Length > 0)
                     {
-                        Int64 ticks = Convert.ToInt64(((XmlElement)cd_node).GetAttribute("last_access"));
+                        Int64 ticks = Convert.ToInt64(bookmark.GetAttribute("last_access"));
                         latestAccess = new System.DateTime(ticks);
                     }
                 }
@@ -774,8 +771,8 @@ namespace FormsLibrary
                     latestAccess = new System.DateTime(); // reset to initial value
                 }
 
-                this.AddOpenedFile(((XmlElement)cd_node).GetAttribute("file_name"), ((XmlElement)cd_node).GetAttribute("update").Equals("1"),
-                        ((XmlElement)cd_node).GetAttribute("auto_open").Equals("1"), ((XmlElement)cd_node).GetAttribute("permanent").Equals("1"), latestAccess);
+                this.AddOpenedFile(bookmark.GetAttribute("file_name"), bookmark.GetAttribute("update").Equals("1"),
+                        bookmark.GetAttribute("auto_open").Equals("1"), bookmark.GetAttribute("permanent").Equals("1"), latestAccess);
             }
         }
         /// <summary>
@@ -806,13 +803,13 @@ namespace FormsLibrary
 		{
             if (this.openedFiles.ContainsKey(_fileName))
             {
-                int ms = this.openedFiles[_fileName].manageStatus;
+                int status = this.openedFiles[_fileName].manageStatus;
                 this.openedFiles[_fileName].update = _update;
                 this.openedFiles[_fileName].autoOpen = _autoOpen;
                 this.openedFiles[_fileName].permanent = _permanent;
                 if (_autoOpen)
                 {
-                    if (ms == 1 || ms == 2)
+                    if (status == 1 || status == 2)
                     {
                         this.openedFiles[_fileName].manageStatus = -1;
                     }

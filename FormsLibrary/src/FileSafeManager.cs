@@ -331,31 +331,31 @@ namespace FormsLibrary
             {
                 return "";
             }
-            string folderOldName = "NewFolder";
+            string folderBaseName = "NewFolder";
             string[] result = this.gVars.dlgAsk.ShowAsk(this.gVars.culture.GetCultureText("secret_data_manager"),
                                                       this.gVars.culture.GetCultureText("new_folder_name"),
                                                       this.gVars.culture.GetCultureText("please_input_new_folder_name"),
-                                                      "goon", -1, 0, folderOldName);
+                                                      "goon", -1, 0, folderBaseName);
             if (result == null || result[0] == null || !result[0].Equals("ok"))
             {
                 return "";
             }
             if (result[1] != null && result[1].Trim().Length > 0)
             {
-                folderOldName = result[1].Trim();
+                folderBaseName = result[1].Trim();
             }
-            if (!IsValidFolderName(folderOldName))
+            if (!IsValidFolderName(folderBaseName))
             {
                 this.gVars.dlgMsg.ShowMsg(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("new_folder_name"), this.gVars.culture.GetCultureText("rename_invalid_error"), "warning");
                 return "";
             }
             // A clashing name gets a counter: NewFolder(1), NewFolder(2), ...
-            string folderNewName = folderOldName;
+            string folderNewName = folderBaseName;
             int extansionNumber = 0;
             while (this.FolderNameTaken(folderNewName))
             {
                 extansionNumber++;
-                folderNewName = folderOldName + "(" + Convert.ToString(extansionNumber) + ")";
+                folderNewName = folderBaseName + "(" + Convert.ToString(extansionNumber) + ")";
             }
             try
             {
@@ -513,7 +513,7 @@ namespace FormsLibrary
                 return;
             }
             this.gVars.dlgMsgList.CleanListItems();
-            bool hasRep = true;
+            bool allDeleted = true;
             foreach (FileInfo fi in files)
             {
                 try
@@ -524,11 +524,11 @@ namespace FormsLibrary
                 catch
                 {
                     this.gVars.dlgMsgList.AddItemToList(this.GetTreePath(folder, fi.Name), "file");
-                    hasRep = false;
+                    allDeleted = false;
                 }
             }
             this.SaveFileSafe();
-            if (!hasRep)
+            if (!allDeleted)
             {
                 this.gVars.dlgMsgList.ShowMsgList(this.gVars.culture.GetCultureText("secret_data_manager"), this.gVars.culture.GetCultureText("delete_error_title_file"), this.gVars.culture.GetCultureText("delete_error"), null, "warning");
             }

@@ -251,16 +251,16 @@ namespace FormsLibrary
         {
             if(hasCurrentUser())
             {
-                XmlNode key = currentUser.SelectSingleNode("bookmarks");
-                if(key != null)
+                XmlNode bookmarks = currentUser.SelectSingleNode("bookmarks");
+                if(bookmarks != null)
                 {
-                    return key;
+                    return bookmarks;
                 }
                 else
                 {
-                    key = this.xmlUserDoc.CreateElement("bookmarks");
-                    currentUser.AppendChild(key);
-                    return key;
+                    bookmarks = this.xmlUserDoc.CreateElement("bookmarks");
+                    currentUser.AppendChild(bookmarks);
+                    return bookmarks;
                 }
             }
             else
@@ -275,17 +275,17 @@ namespace FormsLibrary
         {
 
             String fileName = gVars.iou.TransToAbsFilePath(_fileName);
-            XmlNode docKey = GetCurrentBookmarks();
-            XmlNode key = docKey.SelectSingleNode("bookmark[@file_name=\"" + fileName + "\"]");
-            if(key == null)
+            XmlNode bookmarks = GetCurrentBookmarks();
+            XmlNode bookmark = bookmarks.SelectSingleNode("bookmark[@file_name=\"" + fileName + "\"]");
+            if(bookmark == null)
             {
-                key = xmlUserDoc.CreateElement("bookmark");
-                (key as XmlElement).SetAttribute("file_name", fileName);
-                (key as XmlElement).SetAttribute("last_access", "");
-                (key as XmlElement).SetAttribute("update", (update? "1": "0"));
-                (key as XmlElement).SetAttribute("auto_open", (autoOpen? "1": "0"));
-                (key as XmlElement).SetAttribute("permanent", (permanent? "1": "0"));
-                docKey.AppendChild(key);
+                bookmark = xmlUserDoc.CreateElement("bookmark");
+                (bookmark as XmlElement).SetAttribute("file_name", fileName);
+                (bookmark as XmlElement).SetAttribute("last_access", "");
+                (bookmark as XmlElement).SetAttribute("update", (update? "1": "0"));
+                (bookmark as XmlElement).SetAttribute("auto_open", (autoOpen? "1": "0"));
+                (bookmark as XmlElement).SetAttribute("permanent", (permanent? "1": "0"));
+                bookmarks.AppendChild(bookmark);
                 
                 return "";
             }
@@ -602,9 +602,9 @@ namespace FormsLibrary
             }
             else
             {
-                DlgViewUser DVU = new DlgViewUser( gVars );
-                Dictionary<string, string> dict = DVU.ShowToUpdate();
-                DVU.Close();
+                DlgViewUser dlgViewUser = new DlgViewUser( gVars );
+                Dictionary<string, string> dict = dlgViewUser.ShowToUpdate();
+                dlgViewUser.Close();
 
                 if(dict != null) //it means only clicking button "OK" or "Update"
                 {
@@ -628,14 +628,14 @@ namespace FormsLibrary
             }
             else
             {
-                DlgChangePassword DCP = new DlgChangePassword( gVars  );
-                String cpas = DCP.ShowToNewPassword();
-                DCP.Close();
+                DlgChangePassword dlgChangePassword = new DlgChangePassword( gVars  );
+                String newPassword = dlgChangePassword.ShowToNewPassword();
+                dlgChangePassword.Close();
 
-                if(!String.IsNullOrEmpty(cpas))
+                if(!String.IsNullOrEmpty(newPassword))
                 {
                     (currentUser as XmlElement).SetAttribute("password_error", "0");
-                    (currentUser as XmlElement).SetAttribute("password", safeway.EncodeToBase64String(cpas));
+                    (currentUser as XmlElement).SetAttribute("password", safeway.EncodeToBase64String(newPassword));
                     this.SaveUsers();
                 }
             }
@@ -696,15 +696,15 @@ namespace FormsLibrary
 
 
         //to save the path, no unique save choice here
-        public void SetDefaultPath(String str)
+        public void SetDefaultPath(String path)
         {
-            (currentUser as XmlElement).SetAttribute("default_path", str);
+            (currentUser as XmlElement).SetAttribute("default_path", path);
         }
 
         //to save the path, no unique save choice here
-        public void SetDefaultPathSearch(String str)
+        public void SetDefaultPathSearch(String path)
         {
-            (currentUser as XmlElement).SetAttribute("default_path_search", str);
+            (currentUser as XmlElement).SetAttribute("default_path_search", path);
         }
 
 
