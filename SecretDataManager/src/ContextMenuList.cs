@@ -445,8 +445,8 @@ namespace SecretDataManager{
 					// Errors come back as "title|message"; a non-empty error without a '|' is
 					// dropped silently.
 					if(!string.IsNullOrEmpty(error) && error.IndexOf('|') >= 0){
-						string[] tempS = error.Split('|');
-						caller.globalVars.dlgMsg.ShowMsg(caller.globalVars.culture.GetCultureText("secret_data_manager"), tempS[0], tempS[1], "warning");
+						string[] titleAndMessage = error.Split('|');
+						caller.globalVars.dlgMsg.ShowMsg(caller.globalVars.culture.GetCultureText("secret_data_manager"), titleAndMessage[0], titleAndMessage[1], "warning");
 					}
 				}
 			}finally{
@@ -461,8 +461,8 @@ namespace SecretDataManager{
 			if(filePath.EndsWith(HelperMethods.FILETYPE)){
 				// The status text sits in the last column; "ED:DECODE;" in it marks a file that is
 				// already encoded, which shows its properties instead of being run.
-				string charSep = listView.SelectedItems[0].SubItems[listView.Columns.Count - 1].Text;
-				if(charSep.IndexOf("ED:DECODE;") > -1){ //already encoded
+				string statusText = listView.SelectedItems[0].SubItems[listView.Columns.Count - 1].Text;
+				if(statusText.IndexOf("ED:DECODE;") > -1){ //already encoded
 					this.ShowProperties(root);
 				}else{
 					//do nothing
@@ -553,7 +553,7 @@ namespace SecretDataManager{
             if(result[0] == null || !result[0].Equals("ok")){
 				return;
 			}
-			bool hasRep = true;
+			bool allDeleted = true;
 			caller.globalVars.dlgMsgList.CleanListItems();
 			// Whether the root is a file safe is checked once; each file's archived copy is
 			// removed only after its File.Delete succeeded.
@@ -568,11 +568,11 @@ namespace SecretDataManager{
 						}
 					}catch{
 						caller.globalVars.dlgMsgList.AddItemToList(caller.globalVars.iou.TransToAbsFilePath(srcFilePath[i]), "file");
-						hasRep = false;
+						allDeleted = false;
 					}
 				}
 			}
-			if(!hasRep){
+			if(!allDeleted){
 				caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),caller.globalVars.culture.GetCultureText("delete_error_title_file"), caller.globalVars.culture.GetCultureText("delete_error"), null, "warning");
 			}
 			// The list is refreshed even after partial failure so it reflects what actually
@@ -657,16 +657,16 @@ namespace SecretDataManager{
 				return;
 			}
 			caller.globalVars.dlgMsgList.CleanListItems();
-			List<string> paraFilePaths = new List<string>();
+			List<string> fileNames = new List<string>();
 			for(int i = 0; i < listView.SelectedItems.Count; i++){
-				paraFilePaths.Add(listView.SelectedItems[i].Text);
+				fileNames.Add(listView.SelectedItems[i].Text);
 				caller.globalVars.dlgMsgList.AddItemToList(root + "\\" + listView.SelectedItems[i].Text, "file");
 			}
 			string[] result = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"), caller.globalVars.culture.GetCultureText("hide_file_name"), caller.globalVars.culture.GetCultureText("promote_before_hide_folder_name"), null, "ask");
 			if(result[0] == null || !result[0].Equals("ok")){
 				return;
 			}
-			HideNameHelper hnHelper = new HideNameHelper(caller.globalVars, root, paraFilePaths);
+			HideNameHelper hnHelper = new HideNameHelper(caller.globalVars, root, fileNames);
 			hnHelper.HideNameObj();
 			if(listViewName.Equals(HelperMethods.listViewNameForDisplay)){
 				caller.fileManger.displayFileList.RefreshContentList(null);
@@ -715,21 +715,20 @@ namespace SecretDataManager{
 			}
 			// Inside a file safe, decode asks for an output folder, which becomes tmpDir. Outside
 			// a safe, and for encode, tmpDir stays empty.
-			bool beInSafe = false;
-			beInSafe = caller.globalVars.fileSafeManager.IsInFileSafe(root);
+			bool beInSafe = caller.globalVars.fileSafeManager.IsInFileSafe(root);
 			string tmpDir = "";
 			string lblStr = "";
 			// Weight passed to GetTaskStyleByFile: 1.2 for encode, 1.5 for decode. A return of -1
 			// runs the job without a progress bar.
-			float tft = 1;
+			float speedVar = 1;
 			if(ty.Equals("encode")){
 				//create archive folder and encrypt
 				lblStr = "encode_please_wait";
-				tft = (float)1.2;
+				speedVar = 1.2f;
 			}else if(ty.Equals("decode")){
 				//dlg select directory
 				lblStr = "decode_please_wait";
-				tft = (float)1.5;
+				speedVar = 1.5f;
 				if(beInSafe){
 					DlgFolder dlgFolder = new DlgFolder(caller, 11, root);
 					dlgFolder.ShowDialog();
@@ -764,7 +763,7 @@ namespace SecretDataManager{
 			}
 			
 			//get task style
-			int taskStyle = caller.globalVars.dlgBar.GetTaskStyleByFile(fileNeedProcess, tft);
+			int taskStyle = caller.globalVars.dlgBar.GetTaskStyleByFile(fileNeedProcess, speedVar);
 			//call ProgressBar
 			ProgressJob pj = new ProgressJob(this.EncodeDecodeJob);
 			ParaToProgressJob ptpj = GetParaToProgressJobForEncodeDecode(fileNeedProcess, ty, tmpDir, beInSafe);
@@ -825,33 +824,30 @@ namespace SecretDataManager{
 		/// Packs the four job values under keys 0 to 3 in the order EncodeDecodeJob reads them. Any
 		/// type other than "encode" gets the decode messages.
 		/// </summary>
-		private ParaToProgressJob GetParaToProgressJobForEncodeDecode(object _basicObj, object _secondObj, object _thirdObj, object _forthObj){
-			Dictionary<int,object> _basicObj2 = new Dictionary<int,object>();
-			_basicObj2.Add(0, _basicObj);
-			_basicObj2.Add(1, _secondObj);
-			_basicObj2.Add(2, _thirdObj);
-			_basicObj2.Add(3, _forthObj);
+		private ParaToProgressJob GetParaToProgressJobForEncodeDecode(object srcPaths, object job, object tmpPath, object beInSafe){
+			Dictionary<int,object> basicObjList = new Dictionary<int,object>();
+			basicObjList.Add(0, srcPaths);
+			basicObjList.Add(1, job);
+			basicObjList.Add(2, tmpPath);
+			basicObjList.Add(3, beInSafe);
 			Dictionary<int,string> _mapFromResultToStr = new Dictionary<int,string>();
-			string tmp = (string)_secondObj;
+			string jobStr = (string)job;
 			// Keys 2 and 3 share the same error text.
-			if(tmp.Equals("encode")){
+			if(jobStr.Equals("encode")){
 				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("encode_quit_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("encode_error_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("encode_error_info"));
-				ParaToProgressJob ret1 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("encode_do_not_finish"));
-				return ret1;
-			}else if(tmp.Equals("decode")){
+				return new ParaToProgressJob(basicObjList, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("encode_do_not_finish"));
+			}else if(jobStr.Equals("decode")){
 				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("decode_quit_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("decode_error_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("decode_error_info"));
-				ParaToProgressJob ret2 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("decode_do_not_finish"));
-				return ret2;
+				return new ParaToProgressJob(basicObjList, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("decode_do_not_finish"));
 			}else{
 				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("decode_quit_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("decode_error_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("decode_error_info"));
-				ParaToProgressJob ret3 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("decode_do_not_finish"));
-				return ret3;
+				return new ParaToProgressJob(basicObjList, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("decode_do_not_finish"));
 			}
 		}
 
@@ -862,15 +858,15 @@ namespace SecretDataManager{
             string lblStr = "";
             // COPY_TO_SELECT or MOVE_TO_SELECT is passed to DlgFolder for copy or move. A move uses
             // the weight 0.01 for GetTaskStyleByFile instead of 1.
-            int tr = ApplicationFlag.CHOOSE_FOLDER;
-            float tft = 1;
+            int appType = ApplicationFlag.CHOOSE_FOLDER;
+            float speedVar = 1;
             if(ty.Equals("copy")){
                 lblStr = "copy_to_folder_please_wait";
-                tr = ApplicationFlag.COPY_TO_SELECT;
+                appType = ApplicationFlag.COPY_TO_SELECT;
             }else if(ty.Equals("move")){
                 lblStr = "move_to_folder_please_wait";
-                tr = ApplicationFlag.MOVE_TO_SELECT;
-                tft = (float)0.01;
+                appType = ApplicationFlag.MOVE_TO_SELECT;
+                speedVar = 0.01f;
             }else{
                 lblStr = "copy_to_folder_please_wait";
             }
@@ -881,7 +877,7 @@ namespace SecretDataManager{
                 pList.Add(listView.SelectedItems[i].Text);
             }
             //dlg select directory
-            DlgFolder dlgFolder = new DlgFolder(caller, tr, root);
+            DlgFolder dlgFolder = new DlgFolder(caller, appType, root);
             dlgFolder.ShowDialog();
             if(dlgFolder.result[0] != null && dlgFolder.result[0].Equals("ok")){
                 // An "ok" with an empty path is reported as an unavailable folder and stops the
@@ -896,7 +892,7 @@ namespace SecretDataManager{
 				    fileNeedProcess[i - 1] = caller.globalVars.iou.GetRootDir(rootFullName).FullName + pList[i];
 			    }
 			
-			    int taskStyle = caller.globalVars.dlgBar.GetTaskStyleByFile(fileNeedProcess, tft);
+			    int taskStyle = caller.globalVars.dlgBar.GetTaskStyleByFile(fileNeedProcess, speedVar);
 			    ProgressJob pj = new ProgressJob(this.CopyMoveToFolderJob);
 			    ParaToProgressJob ptpj = GetParaToProgressJobForCopyMove(dlgFolder.result[1], fileNeedProcess, ty);
 			    if(taskStyle == ProgressStyle.NO_PROGRESS){
@@ -943,31 +939,28 @@ namespace SecretDataManager{
 			}
 		}
 
-		private ParaToProgressJob GetParaToProgressJobForCopyMove(object _basicObj, object _secondObj, object _thirdObj){
-			Dictionary<int,object> _basicObj2 = new Dictionary<int,object>();
-			_basicObj2.Add(0, _basicObj);
-			_basicObj2.Add(1, _secondObj);
-			_basicObj2.Add(2, _thirdObj);
+		private ParaToProgressJob GetParaToProgressJobForCopyMove(object targetDirPath, object srcPaths, object job){
+			Dictionary<int,object> basicObjList = new Dictionary<int,object>();
+			basicObjList.Add(0, targetDirPath);
+			basicObjList.Add(1, srcPaths);
+			basicObjList.Add(2, job);
 			Dictionary<int,string> _mapFromResultToStr = new Dictionary<int,string>();
-			string tmp = (string)_thirdObj;
-			if(tmp.Equals("copy")){
+			string jobStr = (string)job;
+			if(jobStr.Equals("copy")){
 				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("copy_to_folder_quit_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
-				ParaToProgressJob ret1 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("copy_to_folder_do_not_finish"));
-				return ret1;
-			}else if(tmp.Equals("move")){
+				return new ParaToProgressJob(basicObjList, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("copy_to_folder_do_not_finish"));
+			}else if(jobStr.Equals("move")){
 				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("move_to_folder_quit_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("move_to_folder_error_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("move_to_folder_error_info"));
-				ParaToProgressJob ret2 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("move_to_folder_do_not_finish"));
-				return ret2;
+				return new ParaToProgressJob(basicObjList, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("move_to_folder_do_not_finish"));
 			}else{
 				_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("copy_to_folder_quit_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
 				_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
-				ParaToProgressJob ret3 = new ParaToProgressJob(_basicObj2, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("copy_to_folder_do_not_finish"));
-				return ret3;
+				return new ParaToProgressJob(basicObjList, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("copy_to_folder_do_not_finish"));
 			}
 		}
 
@@ -993,9 +986,8 @@ namespace SecretDataManager{
             // The menu disables paste in that case.
             string rootFullName = caller.globalVars.fileManager.copyFiles[0];
             int i;
-            DateTime dt = DateTime.Now;
             //make sure the copied file is still there
-            if(dt.AddSeconds(-7).CompareTo(caller.globalVars.fileManager.copyTime) > 0){
+            if(DateTime.Now.AddSeconds(-7).CompareTo(caller.globalVars.fileManager.copyTime) > 0){
                 caller.globalVars.dlgMsgList.CleanListItems();
                 for(i = 1; i < caller.globalVars.fileManager.copyFiles.Count; i++){
                     caller.globalVars.dlgMsgList.AddItemToList(rootFullName + "\\" + caller.globalVars.fileManager.copyFiles[i], "file");
@@ -1069,13 +1061,12 @@ namespace SecretDataManager{
 		/// Only the target directory is packed, unlike the dictionary used by the other jobs;
 		/// PasteFileJob casts it straight to a string.
 		/// </summary>
-		private ParaToProgressJob GetParaToProgressJobForPaste(object basicObj){
+		private ParaToProgressJob GetParaToProgressJobForPaste(object targetDir){
 			Dictionary<int,string> _mapFromResultToStr = new Dictionary<int,string>();
 			_mapFromResultToStr.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("paste_quit_info"));
 			_mapFromResultToStr.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("paste_error_info"));
 			_mapFromResultToStr.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("paste_error_info"));
-			ParaToProgressJob ret = new ParaToProgressJob(basicObj, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("paste_do_not_finish"));
-			return ret;
+			return new ParaToProgressJob(targetDir, _mapFromResultToStr, caller.globalVars.culture.GetCultureText("paste_do_not_finish"));
 		}
 
 		public void SelectAllItems(string root){

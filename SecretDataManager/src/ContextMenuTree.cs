@@ -263,13 +263,13 @@ namespace SecretDataManager
             DirectoryInfo directoryInfo = caller.globalVars.iou.GetRootDir(curPath);
 
             int extansionNumber = 0;
-            string folderOldName = "NewFolder";
-            string folderNewName = folderOldName;
+            string folderBaseName = "NewFolder";
+            string folderNewName = folderBaseName;
             string[] result = caller.globalVars.dlgAsk.ShowAsk(caller.globalVars.culture.GetCultureText("secret_data_manager"),
                                                      
                                                   caller.globalVars.culture.GetCultureText("new_folder_name"),
                                                   caller.globalVars.culture.GetCultureText("please_input_new_folder_name"),
-                                                  "goon", -1, 0, folderOldName);
+                                                  "goon", -1, 0, folderBaseName);
 
             if (result[0] != null && result[0].Equals("ok"))
             {
@@ -277,9 +277,9 @@ namespace SecretDataManager
                 // "NewFolder" without a warning.
                 if (result[1].Trim().Length > 0 && result[1].IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) == -1)
                 {
-                    folderOldName = result[1].Trim();
+                    folderBaseName = result[1].Trim();
                 }
-                folderNewName = folderOldName;
+                folderNewName = folderBaseName;
                 bool newFolderOk = true;
                 try
                 {
@@ -288,7 +288,7 @@ namespace SecretDataManager
                     while (directoryInfo.GetDirectories(folderNewName, SearchOption.TopDirectoryOnly).Length > 0)
                     {
                         extansionNumber++;
-                        folderNewName = folderOldName + "(" + Convert.ToString(extansionNumber) + ")";
+                        folderNewName = folderBaseName + "(" + Convert.ToString(extansionNumber) + ")";
                     }
                     directoryInfo.CreateSubdirectory(folderNewName);
                     // The folder is checked again after creation because CreateSubdirectory can
@@ -367,11 +367,11 @@ namespace SecretDataManager
             string promoteMsgDel = caller.globalVars.culture.GetCultureText("promote_before_delete");
             caller.globalVars.dlgMsgList.CleanListItems();
             caller.globalVars.dlgMsgList.AddItemToList(curPath, "folder");
-            string[] result1 = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),
+            string[] result = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),
                                                       caller.globalVars.culture.GetCultureText("promote_before_delete_title_dir"),
                                                       promoteMsgDel, null, "ask");
 
-            if (result1[0] != null && result1[0].Equals("ok"))
+            if (result[0] != null && result[0].Equals("ok"))
             {
                 DirectoryInfo directoryInfo = caller.globalVars.iou.GetRootDir(curPath);
                 caller.globalVars.dlgMsgList.CleanListItems();
@@ -427,10 +427,10 @@ namespace SecretDataManager
             string promoteMsgWipe = caller.globalVars.culture.GetCultureText("promote_before_wipe");
             caller.globalVars.dlgMsgList.CleanListItems();
             caller.globalVars.dlgMsgList.AddItemToList(curPath, "folder");
-            string[] result1 = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),
+            string[] result = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),
                                                       caller.globalVars.culture.GetCultureText("promote_before_wipe_title_dir"),
                                                       promoteMsgWipe, null, "ask");
-            if (result1[0] != null && result1[0].Equals("ok"))
+            if (result[0] != null && result[0].Equals("ok"))
             {
                 DirectoryInfo directoryInfo = caller.globalVars.iou.GetRootDir(curPath);
                 caller.globalVars.dlgMsgList.CleanListItems();
@@ -617,11 +617,11 @@ namespace SecretDataManager
             string promoteMsgHide = caller.globalVars.culture.GetCultureText("promote_before_hide_folder_name");
             caller.globalVars.dlgMsgList.CleanListItems();
             caller.globalVars.dlgMsgList.AddItemToList(curPath, "folder");
-            string[] result1 = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),
+            string[] result = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),
                                                                 caller.globalVars.culture.GetCultureText("hide_folder_name"),
                                                                 promoteMsgHide, null, "ask");
 
-            if (result1[0] != null && result1[0].Equals("ok"))
+            if (result[0] != null && result[0].Equals("ok"))
             {
                 TreeNode parentNode = treeView.SelectedNode.Parent;
                 HideNameHelper hideNameHelper = new HideNameHelper(caller.globalVars, curPath, (List<string>)null);
@@ -790,20 +790,19 @@ namespace SecretDataManager
         /// Packs the file list, target root and source root under keys 0, 1 and 2, the order
         /// PasteFolderJob reads them.
         /// </summary>
-        private ParaToProgressJob GetParaToProgressJobForCopy(object basicObj, object secordObj, object thirdObj)
+        private ParaToProgressJob GetParaToProgressJobForCopy(object copyFiles, object destPath, object originalPath)
         {
             Dictionary<int, object> basicObjList = new Dictionary<int, object>();
-            basicObjList.Add(0, basicObj);
-            basicObjList.Add(1, secordObj);
-            basicObjList.Add(2, thirdObj);
+            basicObjList.Add(0, copyFiles);
+            basicObjList.Add(1, destPath);
+            basicObjList.Add(2, originalPath);
 
             Dictionary<int, string> exInfoObjList = new Dictionary<int, string>();
             // Error and quit messages are keyed by the return codes PasteFolderJob sets.
             exInfoObjList.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("copy_to_folder_quit_info"));
             exInfoObjList.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
             exInfoObjList.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("copy_to_folder_error_info"));
-            ParaToProgressJob paraToProgressJob = new ParaToProgressJob(basicObjList, exInfoObjList, caller.globalVars.culture.GetCultureText("copy_to_folder_do_not_finish"));
-            return paraToProgressJob;
+            return new ParaToProgressJob(basicObjList, exInfoObjList, caller.globalVars.culture.GetCultureText("copy_to_folder_do_not_finish"));
         }
 
         public string PasteDir()
@@ -828,10 +827,10 @@ namespace SecretDataManager
                 // Only the first entry of copyDirs is pasted; this path assumes CopyDir filled it,
                 // and an empty list would throw here before the Count check further down.
                 caller.globalVars.dlgMsgList.AddItemToList(caller.globalVars.fileManager.copyDirs[0], "folder");
-                string[] result1 = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),
+                string[] result = caller.globalVars.dlgMsgList.ShowMsgList(caller.globalVars.culture.GetCultureText("secret_data_manager"),
                                                           caller.globalVars.culture.GetCultureText("promote_before_paste_title_dir"),
                                                           caller.globalVars.culture.GetCultureText("promote_before_paste"), null, "ask");
-                if (result1[0] == null || !result1[0].Equals("ok"))
+                if (result[0] == null || !result[0].Equals("ok"))
                 {
                     return destPath;
                 }
@@ -959,19 +958,18 @@ namespace SecretDataManager
             }
         }
 
-        private ParaToProgressJob GetParaToProgressJobForPaste(object basicObj, object secordObj, object thirdObj)
+        private ParaToProgressJob GetParaToProgressJobForPaste(object copyFiles, object destPath, object originalPath)
         {
             Dictionary<int, object> basicObjList = new Dictionary<int, object>();
-            basicObjList.Add(0, basicObj);
-            basicObjList.Add(1, secordObj);
-            basicObjList.Add(2, thirdObj);
+            basicObjList.Add(0, copyFiles);
+            basicObjList.Add(1, destPath);
+            basicObjList.Add(2, originalPath);
 
             Dictionary<int, string> exInfoObjList = new Dictionary<int, string>();
             exInfoObjList.Add(ProgressStyle.QUIT_BY_USER, caller.globalVars.culture.GetCultureText("paste_quit_info"));
             exInfoObjList.Add(ProgressStyle.ERROR_NORMAL, caller.globalVars.culture.GetCultureText("paste_error_info"));
             exInfoObjList.Add(ProgressStyle.ERROR_ABNORMAL, caller.globalVars.culture.GetCultureText("paste_error_info"));
-            ParaToProgressJob paraToProgressJob = new ParaToProgressJob(basicObjList, exInfoObjList, caller.globalVars.culture.GetCultureText("paste_do_not_finish"));
-            return paraToProgressJob;
+            return new ParaToProgressJob(basicObjList, exInfoObjList, caller.globalVars.culture.GetCultureText("paste_do_not_finish"));
         }
     }
 }

@@ -50,19 +50,19 @@ namespace SecretDataManager
                 }                    
                 // The status marker is read from the last column, so that column must stay last
                 // when columns are added.
-                String ecd = _listView.SelectedItems[i].SubItems[_listView.Columns.Count - 1].Text;
+                String statusText = _listView.SelectedItems[i].SubItems[_listView.Columns.Count - 1].Text;
                 // A row marked NON clears both flags, so one such file disables encode and decode
                 // for the whole selection.
-                if (ecd.IndexOf("ED:NON;") > -1)
+                if (statusText.IndexOf("ED:NON;") > -1)
                 {
                     decode = 0;
                     encode = 0;
                 }
-                else if (ecd.IndexOf("ED:DECODE;") > -1)
+                else if (statusText.IndexOf("ED:DECODE;") > -1)
                 {
                     encode = 0;
                 }
-                else if (ecd.IndexOf("ED:ENCODE;") > -1)
+                else if (statusText.IndexOf("ED:ENCODE;") > -1)
                 {
                     decode = 0;
                 }

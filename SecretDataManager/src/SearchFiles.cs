@@ -135,7 +135,7 @@ namespace SecretDataManager {
 			DirectoryInfo lookInDirInfo = caller.globalVars.iou.GetRootDir(lookInDir);
 
 			if (lookInDirInfo != null && lookInDirInfo.Exists) {
-				string[] searchFiles = Directory.GetFiles(lookInDirInfo.FullName, textBox_searchCriteria.Text, SearchOption.TopDirectoryOnly); 
+				string[] foundFiles = Directory.GetFiles(lookInDirInfo.FullName, textBox_searchCriteria.Text, SearchOption.TopDirectoryOnly); 
 
 				// Saved only once the folder exists. Every menu action and GetSelectedFiles use
 				// this path, not the text box, so they act on the folder of the last successful
@@ -150,16 +150,16 @@ namespace SecretDataManager {
 
 				int imgIndex = 0;
 
-				for (int i = 0; i < searchFiles.Length; i++) {
+				for (int i = 0; i < foundFiles.Length; i++) {
 					// Hidden files get neither a row nor an image, which keeps imgIndex aligned.
-					if ((File.GetAttributes(searchFiles[i]) & FileAttributes.Hidden) != FileAttributes.Hidden) {
-						ListViewItem item = new ListViewItem(Path.GetFileName(searchFiles[i]));
+					if ((File.GetAttributes(foundFiles[i]) & FileAttributes.Hidden) != FileAttributes.Hidden) {
+						ListViewItem item = new ListViewItem(Path.GetFileName(foundFiles[i]));
 
 						// The extension test is case-sensitive. A header that cannot be read is
 						// shown as not encrypted, with the same "ED:NON;" marker as a file owned
 						// by someone else.
-						if (searchFiles[i].EndsWith(HelperMethods.FILETYPE)) {
-							XmlDocument xmlHeader = caller.globalVars.iou.ReadSDMHeaderGeneric(searchFiles[i]);
+						if (foundFiles[i].EndsWith(HelperMethods.FILETYPE)) {
+							XmlDocument xmlHeader = caller.globalVars.iou.ReadSDMHeaderGeneric(foundFiles[i]);
 
 							if (xmlHeader != null) {
 								// The owner id, the owner email and the shared emails all go to
@@ -193,7 +193,7 @@ namespace SecretDataManager {
 							item.SubItems.Add("");
 							item.SubItems.Add("ED:ENCODE;");
 
-							Icon icon = UtilitiesAPI.GetIconByFile(searchFiles[i]);
+							Icon icon = UtilitiesAPI.GetIconByFile(foundFiles[i]);
 
 							if (icon != null) {
 								imageList.Images.Add(icon);
@@ -389,9 +389,7 @@ namespace SecretDataManager {
 				return false;
 			}
 
-			string selectPath = caller.globalVars.userManager.DefaultPathSearch;
-
-			contextMenuList.PasteFiles(selectPath);
+			contextMenuList.PasteFiles(caller.globalVars.userManager.DefaultPathSearch);
 
 			return true;
 		}
@@ -401,9 +399,7 @@ namespace SecretDataManager {
 				return false;
 			}
 		
-			string selectPath = caller.globalVars.userManager.DefaultPathSearch;
-
-			contextMenuList.DeleteFiles(selectPath);
+			contextMenuList.DeleteFiles(caller.globalVars.userManager.DefaultPathSearch);
 		
 			return true;
 		}
@@ -413,9 +409,7 @@ namespace SecretDataManager {
 				return false;
 			}
 		
-			string selectPath = caller.globalVars.userManager.DefaultPathSearch;
-
-			contextMenuList.WipeFiles(selectPath);
+			contextMenuList.WipeFiles(caller.globalVars.userManager.DefaultPathSearch);
 		
 			return true;
 		}

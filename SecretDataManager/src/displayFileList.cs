@@ -238,17 +238,17 @@ namespace SecretDataManager
                         if (i > -1)
                             return;
 
-                        TreeNode newNode_2 = new TreeNode();
-                        newNode_2.Text = this.caller.globalVars.culture.GetCultureText("file_safe");
-                        newNode_2.Name = newNode_2.Text.ToLower();
-                        newNode_2.Tag = this.caller.globalVars.fileSafeManager.GetSafeLocationUserRoot();
+                        TreeNode safeNode = new TreeNode();
+                        safeNode.Text = this.caller.globalVars.culture.GetCultureText("file_safe");
+                        safeNode.Name = safeNode.Text.ToLower();
+                        safeNode.Tag = this.caller.globalVars.fileSafeManager.GetSafeLocationUserRoot();
 
-                        newNode_2.Nodes.Add("");
-                        newNode_2.ImageKey = "file_safe";
-                        newNode_2.SelectedImageKey = "file_safe";
+                        safeNode.Nodes.Add("");
+                        safeNode.ImageKey = "file_safe";
+                        safeNode.SelectedImageKey = "file_safe";
                         // Placed right after the music node. If that node is missing, IndexOfKey
                         // gives -1 and the safe node goes first.
-                        this.treeView.Nodes.Insert(this.treeView.Nodes.IndexOfKey(this.caller.globalVars.culture.GetCultureText("my_music").ToLower()) + 1, newNode_2);
+                        this.treeView.Nodes.Insert(this.treeView.Nodes.IndexOfKey(this.caller.globalVars.culture.GetCultureText("my_music").ToLower()) + 1, safeNode);
                     }
                     else
                     {
@@ -266,51 +266,51 @@ namespace SecretDataManager
         /// </summary>
         private bool AddTreeRoots()
         {
-            bool btrue = false;
+            bool rootAdded = false;
             try
             {
-                TreeNode newNode_1 = new TreeNode();
-                newNode_1.Text = this.caller.globalVars.culture.GetCultureText("desktop");
-                newNode_1.Name = newNode_1.Text.ToLower();
-                newNode_1.Tag = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                TreeNode desktopNode = new TreeNode();
+                desktopNode.Text = this.caller.globalVars.culture.GetCultureText("desktop");
+                desktopNode.Name = desktopNode.Text.ToLower();
+                desktopNode.Tag = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 
                 // An empty placeholder child makes the node show an expand glyph before its
                 // folders are loaded. ShowChildNodes replaces it.
-                newNode_1.Nodes.Add("");
-                newNode_1.ImageKey = "desktop";
-                newNode_1.SelectedImageKey = "desktop";
-                treeView.Nodes.Add(newNode_1);
+                desktopNode.Nodes.Add("");
+                desktopNode.ImageKey = "desktop";
+                desktopNode.SelectedImageKey = "desktop";
+                treeView.Nodes.Add(desktopNode);
 
-                TreeNode newNode_2 = new TreeNode();
-                newNode_2.Text = this.caller.globalVars.culture.GetCultureText("my_documents");
-                newNode_2.Name = newNode_2.Text.ToLower();
-                newNode_2.Tag = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                TreeNode documentsNode = new TreeNode();
+                documentsNode.Text = this.caller.globalVars.culture.GetCultureText("my_documents");
+                documentsNode.Name = documentsNode.Text.ToLower();
+                documentsNode.Tag = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-                newNode_2.Nodes.Add("");
-                newNode_2.ImageKey = "folder_user";
-                newNode_2.SelectedImageKey = "folder_user";
-                this.treeView.Nodes.Add(newNode_2);
+                documentsNode.Nodes.Add("");
+                documentsNode.ImageKey = "folder_user";
+                documentsNode.SelectedImageKey = "folder_user";
+                this.treeView.Nodes.Add(documentsNode);
 
-                TreeNode newNode_3 = new TreeNode();
-                newNode_3.Text = this.caller.globalVars.culture.GetCultureText("my_pictures");
-                newNode_3.Name = newNode_3.Text.ToLower();
-                newNode_3.Tag = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+                TreeNode picturesNode = new TreeNode();
+                picturesNode.Text = this.caller.globalVars.culture.GetCultureText("my_pictures");
+                picturesNode.Name = picturesNode.Text.ToLower();
+                picturesNode.Tag = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
 
-                newNode_3.Nodes.Add("");
-                newNode_3.ImageKey = "folder_picture";
-                newNode_3.SelectedImageKey = "folder_picture";
-                this.treeView.Nodes.Add(newNode_3);
+                picturesNode.Nodes.Add("");
+                picturesNode.ImageKey = "folder_picture";
+                picturesNode.SelectedImageKey = "folder_picture";
+                this.treeView.Nodes.Add(picturesNode);
 
 
-                TreeNode newNode_4 = new TreeNode();
-                newNode_4.Text = this.caller.globalVars.culture.GetCultureText("my_music");
-                newNode_4.Name = newNode_4.Text.ToLower();
-                newNode_4.Tag = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
+                TreeNode musicNode = new TreeNode();
+                musicNode.Text = this.caller.globalVars.culture.GetCultureText("my_music");
+                musicNode.Name = musicNode.Text.ToLower();
+                musicNode.Tag = Environment.GetFolderPath(Environment.SpecialFolder.MyMusic);
 
-                newNode_4.Nodes.Add("");
-                newNode_4.ImageKey = "folder_music";
-                newNode_4.SelectedImageKey = "folder_music";
-                this.treeView.Nodes.Add(newNode_4);
+                musicNode.Nodes.Add("");
+                musicNode.ImageKey = "folder_music";
+                musicNode.SelectedImageKey = "folder_music";
+                this.treeView.Nodes.Add(musicNode);
 
                 foreach (DriveInfo drive in DriveInfo.GetDrives())
                 {
@@ -336,7 +336,7 @@ namespace SecretDataManager
                     driveNode.Nodes.Add("");
                     this.treeView.Nodes.Add(driveNode);
 
-                    btrue = true;
+                    rootAdded = true;
                 }
 
                 // The safe node is shown only while a user is logged in.
@@ -344,14 +344,13 @@ namespace SecretDataManager
             }
             catch
             {
-                btrue = false;
+                rootAdded = false;
             }
-            return btrue;
+            return rootAdded;
         }
         
         private bool CreateList(ListView listView)
         {
-            bool btrue = true;
             listView.Items.Clear();            
             listView.Columns.Clear();
             listView.Columns.Add("file_name", this.caller.globalVars.culture.GetCultureText("file_name_1"), 260);
@@ -371,7 +370,7 @@ namespace SecretDataManager
             listView.LargeImageList = this.imageList_list_large;
             listView.Sorting = SortOrder.Ascending;
 
-            return btrue;
+            return true;
         }
 
         #region Event, method functions     
@@ -405,7 +404,7 @@ namespace SecretDataManager
             if (this.appType != ApplicationFlag.SDMANAGER)
                 return false;
 
-            bool btrue = true;
+            bool listed = true;
             try
             {
                 System.IO.DirectoryInfo parentDir = caller.globalVars.iou.GetRootDir(parentNodePath);
@@ -505,14 +504,14 @@ namespace SecretDataManager
             }
             catch
             {
-                btrue = false;
+                listed = false;
             }
 
             // Runs even after a failed listing, applying the current sort to whatever items were
             // added.
             lvSorter.SortColumn();
 
-            return btrue;
+            return listed;
         }
         
         public void ShowFileItems(TreeNode parentNode)
@@ -851,8 +850,7 @@ namespace SecretDataManager
         public SelectedFileStatus GetSelectedFiles()
         {
             // Files are resolved against DefaultPath, the folder last listed.
-            SelectedFileStatus sfl = new SelectedFileStatus(caller.globalVars.userManager.DefaultPath, this.listView, this.caller.globalVars);
-            return sfl;
+            return new SelectedFileStatus(caller.globalVars.userManager.DefaultPath, this.listView, this.caller.globalVars);
         }
         public SelectedFolderStatus GetSelectedFolder()
         {
@@ -862,8 +860,7 @@ namespace SecretDataManager
             {
                 path = this.treeView.SelectedNode.FullPath;
             }
-            SelectedFolderStatus sf = new SelectedFolderStatus(path, this.treeView, this.caller.globalVars);
-            return sf;
+            return new SelectedFolderStatus(path, this.treeView, this.caller.globalVars);
         }
 
         public void ClearTreeSelectedItems()
@@ -1239,7 +1236,6 @@ namespace SecretDataManager
                     else if (_appType == 6)
                     {
                         fileInfo = caller.globalVars.iou.GetFileInfo(this.treeView.SelectedNode.FullPath);
-                        string filePath = fileInfo.FullName.ToLower();
                         if (fileInfo.Exists && (fileInfo.Attributes & FileAttributes.ReadOnly) != FileAttributes.ReadOnly
                             && !FormsLibrary.HideInFileHelper.IsHostFile(fileInfo.FullName))
                         {
