@@ -328,31 +328,31 @@ namespace SecretDataManager
         /// The return is the input folder, or for "rename" whatever RenameFolder returned, possibly
         /// empty.
         /// </summary>
-        public string RunActions(string obj)
+        public string RunActions(string folder)
         {
             if (((DlgFileSafe)this.ParentForm).action.Equals("properties"))
             {
                 // Set before ShowDialog so the Load it triggers selects this folder.
-                this.defaultFolder = obj;
+                this.defaultFolder = folder;
                 ((DlgFileSafe)this.ParentForm).ShowDialog();
             }
             else {
-                this.defaultFolder = obj;
+                this.defaultFolder = folder;
                 this.FileSafe_Load(null, null);
                 if (((DlgFileSafe)this.ParentForm).action.Equals("new_folder")) { this.linkLabel_add_LinkClicked(null,null); }
                 if (((DlgFileSafe)this.ParentForm).action.Equals("delete")) { this.linkLabel_delete_LinkClicked(null, null); }
                 if (((DlgFileSafe)this.ParentForm).action.Equals("wipe")) { this.linkLabel_wipe_LinkClicked(null, null); }
                 if (((DlgFileSafe)this.ParentForm).action.Equals("rename"))
                 {
-                    obj = this.caller.globalVars.fileSafeManager.RenameFolder(obj);
-                    if (!String.IsNullOrEmpty(obj))
+                    folder = this.caller.globalVars.fileSafeManager.RenameFolder(folder);
+                    if (!String.IsNullOrEmpty(folder))
                     {
-                        this.GetFolderSubfolder(obj);
+                        this.GetFolderSubfolder(folder);
                     }
                 }
                 ((DlgFileSafe)this.ParentForm).Close();
             }
-            return obj;
+            return folder;
         }
 
         private void GetFileSafeLocation() {

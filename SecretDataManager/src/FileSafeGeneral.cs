@@ -825,8 +825,8 @@ namespace SecretDataManager
                 }
 
                 label_createTime_value.Text = di.CreationTime.ToString("yyyy-MM-dd HH:mm:ss")
-+ this.IsToday(di.CreationTime);
-                label_modifiedTime_value.Text = di.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss") + this.IsToday(di.LastWriteTime);
++ this.TodaySuffix(di.CreationTime);
+                label_modifiedTime_value.Text = di.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss") + this.TodaySuffix(di.LastWriteTime);
             } else {
                 label_size_value.Text = "";
                 label_contains_value.Text = "";
@@ -857,8 +857,8 @@ namespace SecretDataManager
                     label_contains1_value.Text = dirN + " " + caller.globalVars.culture.GetCultureText("folders") + " " + fileN + " " + caller.globalVars.culture.GetCultureText("files");
                 }
 
-                label_createdTime1_value.Text = di1.CreationTime.ToString("yyyy-MM-dd HH:mm:ss") + this.IsToday(di1.CreationTime);
-                label_modifiedTime1_value.Text = di1.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss") + this.IsToday(di1.LastWriteTime);
+                label_createdTime1_value.Text = di1.CreationTime.ToString("yyyy-MM-dd HH:mm:ss") + this.TodaySuffix(di1.CreationTime);
+                label_modifiedTime1_value.Text = di1.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss") + this.TodaySuffix(di1.LastWriteTime);
             } else {
                 label_size1_value.Text = "";
                 label_contains1_value.Text = "";
@@ -871,10 +871,9 @@ namespace SecretDataManager
         /// Only the local calendar date counts, so any time earlier today gets the suffix.
         /// 2024-05-01 23:59 viewed on 2024-05-02 gets nothing.
         /// </summary>
-        private string IsToday(DateTime dTime)
+        private string TodaySuffix(DateTime dTime)
         {
-            DateTime d = dTime.Date;
-            if (d.Equals(DateTime.Now.Date)) {
+            if (dTime.Date.Equals(DateTime.Now.Date)) {
                 return " (" + caller.globalVars.culture.GetCultureText("today") + ")";
             } else {
                 return "";

@@ -106,9 +106,9 @@ namespace SecretDataManager
 
         /// <summary>
         /// Lists the files of the safe folder with that display name (the root's is the culture
-        /// text of "file_safe"); a non-empty fileName lists only the names containing it.
+        /// text of "file_safe"); a non-empty nameFilter lists only the names containing it.
         /// </summary>
-        public void RefreshBySubfolderFileName(string subfolder, string fileName)
+        public void RefreshBySubfolderFileName(string subfolder, string nameFilter)
         {
             this.dataGridView_files.Rows.Clear();
             string directory = this.caller.globalVars.fileSafeManager.GetFolderDirectory(subfolder);
@@ -118,7 +118,7 @@ namespace SecretDataManager
             }
             foreach (FileInfo fi in new DirectoryInfo(directory).GetFiles())
             {
-                if (!String.IsNullOrEmpty(fileName) && fi.Name.IndexOf(fileName, StringComparison.OrdinalIgnoreCase) < 0)
+                if (!String.IsNullOrEmpty(nameFilter) && fi.Name.IndexOf(nameFilter, StringComparison.OrdinalIgnoreCase) < 0)
                 {
                     continue;
                 }

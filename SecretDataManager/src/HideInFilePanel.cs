@@ -245,11 +245,11 @@ namespace SecretDataManager
 
         /// <summary>
         /// The panel writes into the host files at once (hide, take out), so what is left to keep
-        /// are the host records: with b they are saved to the user store.
+        /// are the host records: with save they are saved to the user store.
         /// </summary>
-        public void SaveToHostFile(bool b)
+        public void SaveToHostFile(bool save)
         {
-            if (b)
+            if (save)
             {
                 caller.globalVars.userManager.SaveUsers();
             }

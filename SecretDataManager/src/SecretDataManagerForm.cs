@@ -1237,7 +1237,6 @@ namespace SecretDataManager
         private void InstallExes()
         {
             Assembly asembly = System.Reflection.Assembly.GetExecutingAssembly();
-            asembly.GetManifestResourceNames();
             Stream s = asembly.GetManifestResourceStream("SecretDataManager.Resources.smdsdelete.dat");
             BinaryReader br = new BinaryReader(s);
             // At most 512 * 1024 = 524,288 bytes are read. A shorter stream yields a shorter
@@ -1267,9 +1266,9 @@ namespace SecretDataManager
         }
 
         //--------------------------------------------------------------------------
-        public void ShowhowPropertiesDlg(Form form, string obj, int appType )
+        public void ShowhowPropertiesDlg(Form form, string pathFile, int appType )
         {
-            DlgProperties dlgProperties = new DlgProperties(this, obj, appType);
+            DlgProperties dlgProperties = new DlgProperties(this, pathFile, appType);
             dlgProperties.ShowDialog();
             dlgProperties.Dispose();
         }

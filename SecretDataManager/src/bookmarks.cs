@@ -401,8 +401,8 @@ namespace SecretDataManager
             String error = caller.globalVars.userManager.AddOneBookmark(result[1], true, false, true);
             if (!String.IsNullOrEmpty(error) && error.IndexOf('|') >= 0)
             {
-                String[] tempS = error.Split('|');
-                caller.globalVars.dlgMsg.ShowMsg(caller.globalVars.culture.GetCultureText("secret_data_manager"), tempS[0], tempS[1], "warning");
+                String[] titleAndMessage = error.Split('|');
+                caller.globalVars.dlgMsg.ShowMsg(caller.globalVars.culture.GetCultureText("secret_data_manager"), titleAndMessage[0], titleAndMessage[1], "warning");
                 return;
             }
             String fileName = caller.globalVars.iou.TransToAbsFilePath(result[1]);

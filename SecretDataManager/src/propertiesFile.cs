@@ -54,9 +54,9 @@ namespace SecretDataManager
             }
             label_size_value.Text = gross_size_value;
             // Each time is marked as today when its local date is the current date.
-            label_createTime_value.Text = fInfo.CreationTime.ToString("yyyy-MM-dd HH:mm:ss")+ this.IsToday(fInfo.CreationTime);
-            label_modifyTime_value.Text = fInfo.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss")+ this.IsToday(fInfo.LastWriteTime);
-            label_accessTime_value.Text = fInfo.LastAccessTime.ToString("yyyy-MM-dd HH:mm:ss")+ this.IsToday(fInfo.LastAccessTime);
+            label_createTime_value.Text = fInfo.CreationTime.ToString("yyyy-MM-dd HH:mm:ss")+ this.TodaySuffix(fInfo.CreationTime);
+            label_modifyTime_value.Text = fInfo.LastWriteTime.ToString("yyyy-MM-dd HH:mm:ss")+ this.TodaySuffix(fInfo.LastWriteTime);
+            label_accessTime_value.Text = fInfo.LastAccessTime.ToString("yyyy-MM-dd HH:mm:ss")+ this.TodaySuffix(fInfo.LastAccessTime);
         }
         /// <summary>
         /// Used when only the name is known. Every other value then reads as not available.
@@ -81,7 +81,7 @@ namespace SecretDataManager
         /// Compares local calendar dates. Returns either a suffix ready to append or an empty
         /// string. Relies on caller having been set.
         /// </summary>
-        private string IsToday(DateTime dTime)
+        private string TodaySuffix(DateTime dTime)
         {
             if (dTime.Date.Equals(DateTime.Now.Date))
             {

@@ -16,7 +16,7 @@ namespace SecretDataManager
         }
         /// <summary>
         /// Fills the panel from a folder on disk. Every label keeps its designer text until this or
-        /// the name overload runs, and caller must be set before IsToday is used.
+        /// the name overload runs, and caller must be set before TodaySuffix is used.
         /// </summary>
         public void InitPropertiesFolder(SecretDataManagerForm _caller, DirectoryInfo dInfo)
         {
@@ -86,7 +86,7 @@ namespace SecretDataManager
             {
                 label_contains_value.Text = caller.globalVars.culture.GetCultureText("not_available");
             }
-            label_createTime_value.Text = dInfo.CreationTime.ToString("yyyy-MM-dd HH:mm:ss")+this.IsToday(dInfo.CreationTime);
+            label_createTime_value.Text = dInfo.CreationTime.ToString("yyyy-MM-dd HH:mm:ss")+this.TodaySuffix(dInfo.CreationTime);
         }
         /// <summary>
         /// Used when only the name is known. Every other value then reads as not available.
@@ -109,7 +109,7 @@ namespace SecretDataManager
         /// Compares local calendar dates. Returns either a suffix ready to append or an empty
         /// string.
         /// </summary>
-        private string IsToday(DateTime dTime)
+        private string TodaySuffix(DateTime dTime)
         {
             if (dTime.Date.Equals(DateTime.Now.Date))
             {
